@@ -278,7 +278,7 @@ public class Demand : MonoBehaviour//客人item
                         }
 						
 					}
-					rdtype rd = mm.rdlist[dialog];
+					renwuData rd = mm.rdlist[dialog];
 					rd.ex++;
 					mm.rdlist[dialog] = rd;
 					if (rd.ex>=rd.ex_max&&rd.lv<10)//判断是否能弹出买家摊开提示

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 [Serializable]
 public class Dialog : MonoBehaviour
@@ -124,6 +125,7 @@ public class Dialog : MonoBehaviour
 				time = 0;
 			}
 		}
+		Move();
 		// This timer runs in every state, so after 45 seconds the object is recycled whatever it
 		// is doing.
 		time1 += Time.deltaTime;

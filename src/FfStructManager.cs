@@ -104,7 +104,7 @@ public struct Lishijilv//历史纪录
     public List<float> yrmoney;
 }
 [System.Serializable]
-public struct HuocheData//货车
+public struct struct_Huoche//货车
 {
     public List<Tiaozhan> huowu;
     public float time;//货车提速任务时间，0时货车停靠在当前

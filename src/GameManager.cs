@@ -768,7 +768,7 @@ public class GameManager : MonoBehaviour
 
 
     //计价
-    float Setid(int id)
+    public float Setid(int id)
     {
         iteminfo = ItemTxtinfo._instance.GetItemInfoById(id);
         if (iteminfo == null)

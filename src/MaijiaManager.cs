@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 买家（顾客类型）数据与抽取
+/// </summary>
+public class MaijiaManager : MonoBehaviour
+{
+    public static MaijiaManager _instance;
+    public List<renwuData> rdlist;//买家属性
+    public List<Gailv> rwgllist;//买家出现概率 id为rdlist下标 num为0时未解锁
+    public Renwuxinxi rx;
+    public Animator anim_mjtktishi;//买家升级提示
+
+    void Awake()
+    {
+        _instance = this;
+    }
+    /// <summary>
+    /// 按概率随机一个已解锁的买家类型
+    /// </summary>
+    public int Suiji()
+    {
+        List<Gai> gs = YonrenScManager._in.Gailv(rwgllist);
+        int first = -1;//第一个已解锁的类型
+        for (int i = 0; i < rwgllist.Count; i++)
+        {
+            if (rwgllist[i].num > 0)
+            {
+                first = i;
+                break;
+            }
+        }
+        //全部未解锁时使用第一个类型
+        if (first == -1)
+        {
+            return rwgllist.Count > 0 ? rwgllist[0].id : 0;
+        }
+        int r = Random.Range(0, gs[gs.Count - 1].scope_max + 1);
+        for (int i = 0; i < gs.Count; i++)
+        {
+            if (rwgllist[i].num > 0 && gs[i].scope_min <= r && gs[i].scope_max >= r)
+            {
+                return gs[i].id;
+            }
+        }
+        return gs[first].id;
+    }
+}
