@@ -44,7 +44,7 @@ public class Host
         foreach (var step in parts[1].Split('.'))
         {
             var seg = step.Split('/');
-            if (seg[0] != "") o = o.GetType().GetField(seg[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+            if (seg[0] != "") o = o.GetType().GetField(seg[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(o);
             foreach (var k in seg.Skip(1))
                 o = (o is Component c ? c.transform : ((GameObject)o).transform).GetChild(int.Parse(k)).gameObject;
         }

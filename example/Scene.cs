@@ -202,6 +202,7 @@ public class Scene
         lom.citemcos = Go("citemcos", fm.obj_myfactory.transform).transform;
 
         BuildTemplates(lom, tm);
+        lom.yr.GetComponent<YonrenItem>().cos = ym.yrcos;
         AutoWire();
         Apply(JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scene.json"))).RootElement);
 
@@ -220,8 +221,9 @@ public class Scene
 
         // a customer: body, then the bubble last with the timer bar as its first child
         var d = Go("dialog", templates, false);
-        Add<SpriteRenderer>(d); Add<Animator>(d);
+        Add<SpriteRenderer>(d);
         var dl = Add<Dialog>(d);
+        dl.anim = Add<Animator>(d);
         Child<SpriteRenderer>("body", d.transform);
         dl.dialog = Child<SpriteRenderer>("bubble", d.transform);
         dl.timeimg = Child<SpriteRenderer>("timer", dl.dialog.transform);
@@ -230,6 +232,7 @@ public class Scene
         lom.demand = Go("demand", templates, false);
         Add<SpriteRenderer>(lom.demand); Add<Animator>(lom.demand);
         var dm = Add<Demand>(lom.demand);
+        dm.sp = lom.demand.GetComponent<SpriteRenderer>();
         dm.moneyimg_cos = Go("moneyimg", Go("moneybar", templates).transform).transform;
 
         lom.boothitem = Go("boothitem", templates, false); Add<BoothItem>(lom.boothitem);

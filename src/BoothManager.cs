@@ -35,9 +35,9 @@ public class BoothManager : MonoBehaviour
     {
 		if (GameManager._instance.poslist[type].pos.Count < 15)
 		{
-			// Customer spots 4 to 14 are bought with money, priced 50 per spot above four, shown
-			// negated; the real charge in Boothweizhi is 100 per spot, so 10 spots cost 600.
-			txt_kenum.text = "摊  前  位  置   " + GameManager._instance.poslist[type].pos.Count + " $" + (-50 * (GameManager._instance.poslist[type].pos.Count - 4));
+			// Customer spots 4 to 14 are bought with money, priced 100 per spot above four, shown
+			// negated as in Boothweizhi; at 10 spots the next costs 600.
+			txt_kenum.text = "摊  前  位  置   " + GameManager._instance.poslist[type].pos.Count + " $" + (-100 * (GameManager._instance.poslist[type].pos.Count - 4));
 		}
 		else if (GameManager._instance.poslist[type].pos.Count < 21)
 		{
@@ -413,7 +413,7 @@ public class BoothManager : MonoBehaviour
         }
         if (GameManager._instance.poslist[type].pos.Count < 15)
         {
-            txt_kenum.text = "摊  前  位  置   " + GameManager._instance.poslist[type].pos.Count+" $"+(-50* (GameManager._instance.poslist[type].pos.Count-4));
+            txt_kenum.text = "摊  前  位  置   " + GameManager._instance.poslist[type].pos.Count+" $"+(-100* (GameManager._instance.poslist[type].pos.Count-4));
         }
         else if (GameManager._instance.poslist[type].pos.Count < 21)
         {

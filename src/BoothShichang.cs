@@ -319,6 +319,11 @@ public class BoothShichang : MonoBehaviour
                 }
                 else
                     Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
+                bi.Setid(bi.boothid, Myboothlist[bi.transform.GetSiblingIndex()].state);
+            }
+            else
+            {
+                Xinxi_ui._instance.TextShow("金币不足,无法进行购买");
             }
         }
         else if(bi.state == 2)

@@ -122,7 +122,7 @@ public class ChenhaoManager : MonoBehaviour
 			_id = SetChid(chdd.options[chdd.value].text);
 		}
 		chstate = _id;
-		chdd.captionText.text = chdd.options[chdd.value].text;
+		chdd.captionText.text = SetChname(chstate);
 		UiManager._instance.chenhaotxt.text = SetChname(chstate);
 		ChenhaoShow1();
 

@@ -57,7 +57,7 @@ public class ChooseManager : MonoBehaviour
 				// Uses a ticket with no balance check, so this state must only be shown when one
 				// is available.
 				GameManager._instance.chepiao--;
-				veitem1.Choose1(false);
+				veitem1.Choose1(true);
 				veitem1.time = 1;
 				this.gameObject.SetActive(false);
 				break;

@@ -256,7 +256,7 @@ public class Demand : MonoBehaviour//客人item
         {
             for (int j = 0; j < bm.boothlist[bmtype].bc[i].Boothindex.Length; j++)
             {
-                if (bm.boothlist[bmtype].bc[i].Boothindex[j].itemid == id)
+                if (bm.boothlist[bmtype].bc[i].Boothindex[j].itemid == id && bm.boothlist[bmtype].bc[i].Boothindex[j].money <= money * growth)
                 {
 					yritem yt=YonrenScManager._in.Setshux(bmtype);
 					if (GetComponent<SpriteRenderer>().enabled)

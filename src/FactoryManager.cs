@@ -118,6 +118,9 @@ public class FactoryManager : MonoBehaviour
         }
         else if (_id == 2 && fy != null)
         {
+            obj_jianzao.SetActive(false);
+            obj_gclb.SetActive(false);
+            obj_myfactory.SetActive(true);
             btnlist[_id].color = new Color(48f / 255f, 31f / 255f, 14f / 255f, 1);
             int x = 0;
             int j = 0;

@@ -278,21 +278,21 @@ public class GameManager : MonoBehaviour
             {
                 break;
             }
-            bg.Bagnum(bg.baglist[i].id,-1,bg.baglist[i].gudong);
             // The first slot of an item holds its id and price. Each extra unit of volume fills
             // the next slot with the negated id and price 0, marking it as part of the same item.
-            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin + i + pianyi] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, bg.baglist[i].gudong), gudong = bg.baglist[i].gudong };
+            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin + i + pianyi] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, bg.baglist[i].gudong), gudong = bg.baglist[i].gudong, num = bg.baglist[i].id > 0 ? 1 : 0 };
             for (int j = 1; j <= SetVolume(bg.baglist[i].id)-1; j++)
             {
                 pianyi++;
                 // num shrinks by each extra slot used, so the loop bound follows the slots still
                 // free.
                 num--;
-                bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin + i + pianyi] = new ItemMoney { itemid = -bg.baglist[i].id, money = 0,gudong= bg.baglist[i].gudong };
+                bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin + i + pianyi] = new ItemMoney { itemid = -bg.baglist[i].id, money = 0,gudong= bg.baglist[i].gudong, num = 1 };
             }
+            bg.Bagnum(bg.baglist[i].id,-1,bg.baglist[i].gudong);
         }
 
-        bm.BoothCreat(0, 0);
+        bm.BoothCreat(0, bm.type);
     }
     //体积
     int SetVolume(int _id)

@@ -58,8 +58,8 @@ public class Goumai_Panel : MonoBehaviour
         Shoujiatxt.gameObject.SetActive(false);
         infid.gameObject.SetActive(false);
         // Mode 0 charges in stars (lanxing) when the item has a positive lanxing price, otherwise
-        // in money at the wholesale price.
-        if (buy == 0)
+        // in money at the wholesale price; mode 5 (truck cargo) shows the same price.
+        if (buy == 0 || buy == 5)
         {
             if(item.lanxing > 0)
             {
@@ -116,8 +116,8 @@ public class Goumai_Panel : MonoBehaviour
     {
         Tishitxt.text = "";
         status = true;
-        // If either field fails to parse, the method returns with status still true and num
-        // unchanged from before, so BuySell can still run with the old amount.
+        // If either field fails to parse, the method returns with status false, so BuySell does
+        // nothing until a number is entered.
         try
         {
             if(buy == 2)
@@ -134,6 +134,7 @@ public class Goumai_Panel : MonoBehaviour
         catch
         {
             Tishitxt.text = "请输入正确的数字";
+            status = false;
             return;
         }
         // Item type 7 is limited to one unit per purchase.
@@ -333,9 +334,6 @@ public class Goumai_Panel : MonoBehaviour
         // Money is only deducted when Bagnum accepts the goods.
         if (bg.Bagnum(itemid, num, gudong))
         {
-            // Outside booth type 6, the shop entry that was clicked is blanked after buying.
-            if(bm.type != 6)
-            items.Initialize(0, "", -1, -1);
             if(items.lanxing > 0)
             {
                 // Stars are spent as an int, so any fractional part of addmoney is dropped.
@@ -345,6 +343,9 @@ public class Goumai_Panel : MonoBehaviour
             {
                 GameManager._instance.Moneychange(-addmoney);
             }
+            // Outside booth type 6, the shop entry that was clicked is blanked after buying.
+            if(bm.type != 6)
+            items.Initialize(0, "", -1, -1);
         }
     }
     public void Sell()

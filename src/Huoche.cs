@@ -76,10 +76,10 @@ public class Huoche : MonoBehaviour
             XinxiShow();
             for (int i = 0; i < hl.list_huoche[index].huowu.Count; i++)
             {
-                // Pays per slot in stars if the item has a lanxing price, otherwise in money; unit
-                // price × quantity.
-                if (SetStars(hl.list_huoche[index].huowu[i].id) > 0 ? GameManager._instance.Starschange(-SetStars(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time) :
-                GameManager._instance.Moneychange(-SetMoney(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time))
+                // Pays per loaded slot in stars if the item has a lanxing price, otherwise in money;
+                // unit price × quantity. Slots already unloaded are not charged again.
+                if (hl.list_huoche[index].huowu[i].money != 1 || (SetStars(hl.list_huoche[index].huowu[i].id) > 0 ? GameManager._instance.Starschange(-SetStars(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time) :
+                GameManager._instance.Moneychange(-SetMoney(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time)))
                 {
                     if (hl.list_huoche[index].huowu[i].id != 0 && hl.list_huoche[index].huowu[i].money == 1)
                     {
@@ -96,8 +96,10 @@ public class Huoche : MonoBehaviour
                         {
                             xinxi.text += "\n";
                             xinxi.text += "仓库已满！请清理仓库";
-                            // A full bag stops collection and keeps the truck in state 2. Slots
-                            // still marked 1 are retried on the next collect.
+                            // A full bag stops collection and keeps the truck in state 2; the slot's
+                            // payment is given back. Slots still marked 1 are retried on the next collect.
+                            if (SetStars(hl.list_huoche[index].huowu[i].id) > 0) GameManager._instance.Starschange(SetStars(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time);
+                            else GameManager._instance.Moneychange(SetMoney(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time);
                             b = 1;
                             break;
                         }

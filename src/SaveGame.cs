@@ -328,6 +328,7 @@ public class SaveGame : MonoBehaviour
 
 
 
+        bg.BoothCreat();
         gm.Starschange(0);
         sz.SoundUpdate(true);
         ym.GuyuanShow();

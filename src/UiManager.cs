@@ -507,9 +507,9 @@ public class UiManager : MonoBehaviour
                 Storeshow(true);
                 BagShow(true);
             }
-            // Fires on the first hour tick at 22 or later. The survival fee is charged first, then
-            // the challenge check decides which settlement panel opens. timeScale 0 freezes the
-            // clock until that panel resumes it.
+            // Fires on the first hour tick at 22 or later. The survival fee and the bank's daily
+            // interest are charged first, then the challenge check decides which settlement panel
+            // opens. timeScale 0 freezes the clock until that panel resumes it.
             if(hours >= 22 && hours < 24)
             {
                 if (gm.difficulty == 2)
@@ -518,6 +518,7 @@ public class UiManager : MonoBehaviour
                     scmoney = (60 + scday * 10) * ((scday + 2) / 2 == 0 ? 1 : (scday + 2) / 2);
                     gm.Moneychange(-scmoney);
                 }
+                Yinhangobj.GetComponent<Yinhang>().Shouqian();
                 if (TiaozhanShow(true))
                 {
                     Jiesuan.GetComponent<Meirijiesuan>().Show(0);
@@ -527,7 +528,8 @@ public class UiManager : MonoBehaviour
             }
         }
         // Day rollover. Titles count down one day each, and any that reach 0 are removed, with i--
-        // so the shifted next entry is not skipped.
+        // so the shifted next entry is not skipped; the title dropdown is then rebuilt with the
+        // days left.
         if (hours > 23)
         {
             hours = 0;
@@ -553,6 +555,7 @@ public class UiManager : MonoBehaviour
                     i--;
                 }
             }
+            ChenhaoManager._in.Chstart(false);
             if (xinqi > 7)
             {
                 xinqi = 1;

@@ -352,12 +352,13 @@ public class YonrenScManager : MonoBehaviour
                 ys.state = 1;
                 ys.bmtype = _bt;
                 myyrlist.Add(ys);
-                // The item is removed after the copy is added, and yrlist indexes are not
-                // refreshed until Show runs again.
+                // The item is removed after the copy is added; Show rebuilds the rows so their
+                // indexes match yrlist again.
                 yrlist.RemoveAt(yi.index);
                 LomList._instance.YrPush(yi.gameObject);
                 TextShow();
                GuyuanShow();
+                Show();
 
             }
             else

@@ -106,8 +106,10 @@ namespace UnityEngine.UI
         }
 
         List<OptionData> list = new List<OptionData>();
+        int current;
 
-        public int value { get; set; }
+        // as Unity's RefreshShownValue: choosing an option shows its text in the caption
+        public int value { get => current; set { current = value; if (captionText != null && value >= 0 && value < list.Count) captionText.text = list[value].text; } }
         public List<OptionData> options { get => list; set => list = value ?? new List<OptionData>(); }
         public Text captionText;
     }
