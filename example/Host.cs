@@ -39,7 +39,8 @@ public class Host
         string head = parts[0];
         int i = 0;
         if (head.EndsWith("]")) { i = int.Parse(head[(head.IndexOf('[') + 1)..^1]); head = head[..head.IndexOf('[')]; }
-        object o = scene.Live(head)[i];
+        var live = scene.Live(head);
+        object o = live.Count > 0 ? live[i] : scene.Named(head);
         if (parts.Length == 1) return o;
         foreach (var step in parts[1].Split('.'))
         {

@@ -63,6 +63,18 @@ public class Scene
         return list;
     }
 
+    // a scene object by its name, for the buttons that show or hide it
+    public GameObject Named(string name)
+    {
+        GameObject Walk(Transform t)
+        {
+            if (t.name == name) return t.gameObject;
+            for (int i = 0; i < t.childCount; i++) { var g = Walk(t.GetChild(i)); if (g) return g; }
+            return null;
+        }
+        return roots.Select(Walk).FirstOrDefault(g => g);
+    }
+
     T Add<T>(GameObject go) where T : Component { var c = go.AddComponent<T>(); all.Add(c); return c; }
     T Panel<T>(string name, Transform parent, bool active) where T : Component => Add<T>(Go(name, parent, active));
     T Child<T>(string name, Transform parent, bool active = true) where T : Component => Add<T>(Go(name, parent, active));
@@ -163,7 +175,7 @@ public class Scene
 
         // trucks: the goods picker and one card per truck
         var hl = mg.GetComponent<Huolala>();
-        var hp = Go("Huolala", canvas, false);
+        var hp = Go("HuolalaPanel", canvas, false);
         hl.store_cos = Go("store_cos", hp.transform).transform;
         hl.obj_stop = Go("obj_stop", hp.transform, false);
         hl.btnlist = Enumerable.Range(0, 5).Select(i => Child<Image>("btn" + i, hp.transform)).ToList();
