@@ -60,7 +60,10 @@ public class Host
         var obj = Find(target[..dot]);
         EventSystem.current.SetSelectedGameObject(selected ?? GoOf(obj));
         selected = null;
-        var m = obj.GetType().GetMethods().First(x => x.Name == target[(dot + 1)..] && x.GetParameters().Length >= args.Length);
+        string name = target[(dot + 1)..];
+        // a scene path ends on an object: the call goes to its component that has the method
+        if (obj is GameObject g && g.GetType().GetMethod(name) == null) obj = g.GetComponents<Component>().First(c => c.GetType().GetMethod(name) != null);
+        var m = obj.GetType().GetMethods().First(x => x.Name == name && x.GetParameters().Length >= args.Length);
         var ps = m.GetParameters();
         var vals = ps.Select((p, k) => k < args.Length ? Convert.ChangeType(args[k], p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
         m.Invoke(obj, vals);

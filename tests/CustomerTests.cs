@@ -29,7 +29,7 @@ public class CustomerTests : GameTest
     Dialog Waiting() { Assert.True(WaitFor(() => Customers().Any(d => d.state == 1), 15)); return Customers().First(d => d.state == 1); }
 
     [Fact]
-    public void OpenStallBringsCustomersWhoWaitLeaveAndStopWhenClosed()
+    public void Job14_OpenStallBringsCustomersWhoWaitLeaveAndStopWhenClosed()
     {
         NewGame();
         Stall(0, (1, 2.5f, 5), (8, 4f, 5));
@@ -81,7 +81,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void ClickingTheBubbleSellsAndBooksMoneyExperienceLogAndTask()
+    public void Job15_ClickingTheBubbleSellsAndBooksMoneyExperienceLogAndTask()
     {
         NewGame();
         Stall(0, (1, 2.5f, 5));
@@ -158,7 +158,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void PassersByCrossInDepthOrderAndGoBackToThePool()
+    public void Job16_PassersByCrossInDepthOrderAndGoBackToThePool()
     {
         NewGame();
         var cos = gm.guokecos;
@@ -186,7 +186,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void StatisticsShowTodayPerStallAndTheHistoryOfADate()
+    public void Job17_StatisticsShowTodayPerStallAndTheHistoryOfADate()
     {
         NewGame();
         for (int i = 0; i < 8; i++) Mianban.ytlist[i] = new Yltype();
@@ -223,7 +223,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void DealLogShowsNewestFirstAndKeepsAHundred()
+    public void Job30_DealLogShowsNewestFirstAndKeepsAHundred()
     {
         NewGame();
         var dx = DealXinxi._in;
@@ -249,7 +249,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void CoinGivesStarsOrMoneyShowsInItsDistrictAndGoesBackToThePool()
+    public void Job32_CoinGivesStarsOrMoneyShowsInItsDistrictAndGoesBackToThePool()
     {
         NewGame();
         var go = LomList._instance.MoneyPop();
