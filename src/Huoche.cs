@@ -78,8 +78,7 @@ public class Huoche : MonoBehaviour
             {
                 // Pays per loaded slot in stars if the item has a lanxing price, otherwise in money;
                 // unit price × quantity. Slots already unloaded are not charged again.
-                if (hl.list_huoche[index].huowu[i].money != 1 || (SetStars(hl.list_huoche[index].huowu[i].id) > 0 ? GameManager._instance.Starschange(-SetStars(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time) :
-                GameManager._instance.Moneychange(-SetMoney(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time)))
+                if (hl.list_huoche[index].huowu[i].money != 1 || Jiesuan(hl.list_huoche[index].huowu[i], -1))
                 {
                     if (hl.list_huoche[index].huowu[i].id != 0 && hl.list_huoche[index].huowu[i].money == 1)
                     {
@@ -98,8 +97,7 @@ public class Huoche : MonoBehaviour
                             xinxi.text += "仓库已满！请清理仓库";
                             // A full bag stops collection and keeps the truck in state 2; the slot's
                             // payment is given back. Slots still marked 1 are retried on the next collect.
-                            if (SetStars(hl.list_huoche[index].huowu[i].id) > 0) GameManager._instance.Starschange(SetStars(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time);
-                            else GameManager._instance.Moneychange(SetMoney(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time);
+                            Jiesuan(hl.list_huoche[index].huowu[i], 1);
                             b = 1;
                             break;
                         }
@@ -146,6 +144,12 @@ public class Huoche : MonoBehaviour
             txt_btn.text = "收货";
             txt_time.text = "已抵达";
         }
+    }
+    //按蓝星或金币结算一格货物：单价×数量，fuhao -1付款 1退款
+    bool Jiesuan(Tiaozhan huowu, int fuhao)
+    {
+        return SetStars(huowu.id) > 0 ? GameManager._instance.Starschange(fuhao * SetStars(huowu.id) * huowu.time) :
+            GameManager._instance.Moneychange(fuhao * SetMoney(huowu.id) * huowu.time);
     }
     float SetMoney(int _id)
     {
