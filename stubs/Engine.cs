@@ -27,7 +27,6 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static void Destroy(Object obj) => Core.Destroy(obj);
-        public static void DestroyImmediate(Object obj) => Core.Destroy(obj);
 
         public static GameObject Instantiate(GameObject original) => Cloner.Instantiate(original, null);
         public static GameObject Instantiate(GameObject original, Transform parent) => Cloner.Instantiate(original, parent);
@@ -201,10 +200,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) =>
             Core.invokes.Add(new Core.Pending { owner = this, name = methodName, delay = time, frame = Time.frameCount });
-        public void CancelInvoke() => Core.invokes.RemoveAll(p => p.owner == (object)this);
-        public void CancelInvoke(string methodName) => Core.invokes.RemoveAll(p => p.owner == (object)this && p.name == methodName);
-        public bool IsInvoking() => Core.invokes.Exists(p => p.owner == (object)this);
-        public bool IsInvoking(string methodName) => Core.invokes.Exists(p => p.owner == (object)this && p.name == methodName);
     }
 
     public class YieldInstruction { }
@@ -269,8 +264,6 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(Math.Clamp(index, 0, list.Count), this);
         }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public Vector3 position
         {
