@@ -139,10 +139,10 @@ public class BagManager : MonoBehaviour
 				{
 					isba = true;
 					baglist[i] = new BagClass {id = itemid,num=Mathf.Max(1,num), gudong= _gd };
-					if (dn.value == 0 || dn.value == Setid(itemid))
+					if (dn.value == 0)
 					{
-						// This writes to child i, which matches baglist index i only when no
-						// filter hides earlier slots; otherwise the whole bag is rebuilt.
+						// Child i matches baglist index i only when no filter hides earlier
+						// slots; otherwise the whole bag is rebuilt.
 						bag_cos.GetChild(i).GetComponent<Item>().Initialize(itemid,_gd, 1, i);
 						bag_cos.GetChild(i).GetComponent<Item>().moneytxt.text = baglist[i].num.ToString();
 					}

@@ -247,7 +247,8 @@ public class BoothManager : MonoBehaviour
     {
         for (int i = 0; i < booth_cos.childCount; i++)
         {
-            gp.BoothXiehuo(booth_cos.GetChild(i).GetComponent<Item>());
+            if (booth_cos.GetChild(i).gameObject.activeSelf)
+                gp.BoothXiehuo(booth_cos.GetChild(i).GetComponent<Item>());
         }
     }
     /// <summary>

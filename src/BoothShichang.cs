@@ -151,6 +151,7 @@ public class BoothShichang : MonoBehaviour
                 a++;
             }
         }
+        int ind = Myboothlist.IndexOf(new Boothstate { id = bi.boothid, state = bi.state, type = bm.type });//选中的我的摊位
         if (bi.state == 0)
         {
             if (a >= 8)
@@ -234,9 +235,7 @@ public class BoothShichang : MonoBehaviour
             if (exc >= 0)
             {
                 bm.boothlist[bm.type].bc.RemoveAt(exc);
-                // The list index is taken from the button's sibling position, so the owned list
-                // shown must be unfiltered and in Myboothlist order.
-                Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
+                Myboothlist[ind] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
                 bi.Setid(bi.boothid, 3);
             }
             else if (exc == -2)
@@ -257,7 +256,7 @@ public class BoothShichang : MonoBehaviour
             else
             {
                 // Taking back a sublet stall gives it a fresh empty layout.
-                Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
+                Myboothlist[ind] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
                 bm.boothlist[bm.type].bc.Add(new BoothClass { Boothindex = new ItemMoney[bi.voluem] });
                 bi.Setid(bi.boothid, 2);
             }
@@ -286,6 +285,7 @@ public class BoothShichang : MonoBehaviour
                 a++;
             }
         }
+        int ind = Myboothlist.IndexOf(new Boothstate { id = bi.boothid, state = bi.state, type = bm.type });//选中的我的摊位
         if (bi.state == 0)
         {
             if (GameManager._instance.Moneychange(-bi.buymoney))
@@ -314,16 +314,12 @@ public class BoothShichang : MonoBehaviour
             {
                 if (a >= 8)
                 {
-                    Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
+                    Myboothlist[ind] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
                     Xinxi_ui._instance.TextShow("该地区的可出摊数已达到上限，该摊位自动出租");
                 }
                 else
-                    Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
-                bi.Setid(bi.boothid, Myboothlist[bi.transform.GetSiblingIndex()].state);
-            }
-            else
-            {
-                Xinxi_ui._instance.TextShow("金币不足,无法进行购买");
+                    Myboothlist[ind] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
+                bi.Setid(bi.boothid, Myboothlist[ind].state);
             }
         }
         else if(bi.state == 2)

@@ -62,6 +62,11 @@ public class ChooseManager : MonoBehaviour
 				this.gameObject.SetActive(false);
 				break;
 			case 2:
+				if (GameManager._instance.difficulty == 2)//生存模式的初始金币和倍数
+				{
+					GameManager._instance.money = 1000f;
+					GameManager._instance.beishu = 2;
+				}
 				UiManager._instance.Star(true);
 				BoothManager._in.Star();
 				this.gameObject.SetActive(false);

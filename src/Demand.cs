@@ -251,6 +251,8 @@ public class Demand : MonoBehaviour//客人item
 
 	public void OnMouseDown()
 	{
+		if (state)
+			return;
 
         for (int i = 0; i < bm.boothlist[bmtype].bc.Count; i++)
         {

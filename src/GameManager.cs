@@ -103,16 +103,15 @@ public class GameManager : MonoBehaviour
         StartCoroutine("Pospanduan");
         if (cundangstate == 0) //如果是一开新游戏就判断是开新的存档还是覆盖原存档
         {
-            if (_id == 2)
-            {
-                money = 1000f;
-                beishu = 2;
-            }
             // Cundang_shifou decides whether the run can start straight away. Otherwise the player
-            // is asked to confirm overwriting the save. For difficulty 2 the money and multiplier
-            // are set before that check.
+            // is asked to confirm overwriting the save.
             if (SaveGame._instance.Cundang_shifou(_id))
             {
+                if (_id == 2)
+                {
+                    money = 1000f;
+                    beishu = 2;
+                }
                 //界面消失
                 um.Star(true);
                 bm.Star();
@@ -242,8 +241,8 @@ public class GameManager : MonoBehaviour
         int num = 0;
         //确定摊位的第一位置
         int begin = -1;
-        // num counts empty slots (itemid 0) and begin is the first one. Items are then placed from
-        // begin onward, which assumes the empty slots after begin are contiguous.
+        // num counts empty slots (itemid 0) and begin is the first one. Items are then placed into
+        // the empty slots only, from begin onward.
         for (int i = 0; i < bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex.Length; i++)
         {
             if (bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[i].itemid == 0)
@@ -270,8 +269,6 @@ public class GameManager : MonoBehaviour
             itemnum1++;
         }
 
-        //已占用的额外格子
-        int pianyi = 0;
         for (int i = 0; i < num; i++)
         {
             if (i == itemnum1)
@@ -279,15 +276,16 @@ public class GameManager : MonoBehaviour
                 break;
             }
             // The first slot of an item holds its id and price. Each extra unit of volume fills
-            // the next slot with the negated id and price 0, marking it as part of the same item.
-            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin + i + pianyi] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, bg.baglist[i].gudong), gudong = bg.baglist[i].gudong, num = bg.baglist[i].id > 0 ? 1 : 0 };
+            // the next empty slot with the negated id and price 0, marking it as part of the same item.
+            while (bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin].itemid != 0) begin++;
+            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, bg.baglist[i].gudong), gudong = bg.baglist[i].gudong, num = bg.baglist[i].id > 0 ? 1 : 0 };
             for (int j = 1; j <= SetVolume(bg.baglist[i].id)-1; j++)
             {
-                pianyi++;
                 // num shrinks by each extra slot used, so the loop bound follows the slots still
                 // free.
                 num--;
-                bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin + i + pianyi] = new ItemMoney { itemid = -bg.baglist[i].id, money = 0,gudong= bg.baglist[i].gudong, num = 1 };
+                while (bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin].itemid != 0) begin++;
+                bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin] = new ItemMoney { itemid = -bg.baglist[i].id, money = 0,gudong= bg.baglist[i].gudong, num = 1 };
             }
             bg.Bagnum(bg.baglist[i].id,-1,bg.baglist[i].gudong);
         }

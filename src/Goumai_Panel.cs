@@ -484,6 +484,8 @@ public class Goumai_Panel : MonoBehaviour
         for (int i = 0; i < bm.booth_cos.childCount; i++)
         {
             Item item = bm.booth_cos.GetChild(i).GetComponent<Item>();
+            if (!item.gameObject.activeSelf)
+                continue;
             if (item.id == itemid)
             {
                 allitem.Add(item);

@@ -88,6 +88,7 @@ public class Meirijiesuan : MonoBehaviour {
                     GameManager._instance.Moneychange(bs.bimlist[bs.Myboothlist[i].type].zumoney[bs.Myboothlist[i].id - 1]* GameManager._instance.beishu);
                 }
             }
+            GameManager._instance.Moneychange(-list[2]);//员工工资
 
             // The bankruptcy check runs after rents are applied, so a rent bill can push money to
             // zero. Zero itself counts as bankrupt.
@@ -138,7 +139,7 @@ public class Meirijiesuan : MonoBehaviour {
         {
             SaveGame._instance.LoadGame(-1);
             GameManager._instance.difficulty = 1;
-            GameManager._instance.tiaozhanstate = SaveGame._instance.Tiaozhan() + 1;
+            GameManager._instance.tiaozhanstate = Mathf.Min(SaveGame._instance.Tiaozhan() + 1, GameManager._instance.tiaozhanlist.Count - 1);
             SaveGame._instance.SavesGame();
         }
 
@@ -169,7 +170,7 @@ public class Meirijiesuan : MonoBehaviour {
             gameObject.SetActive(false);
             SaveGame._instance.LoadGame(-1);
             GameManager._instance.difficulty = 1;
-            GameManager._instance.tiaozhanstate = SaveGame._instance.Tiaozhan() + 1;
+            GameManager._instance.tiaozhanstate = Mathf.Min(SaveGame._instance.Tiaozhan() + 1, GameManager._instance.tiaozhanlist.Count - 1);
             SaveGame._instance.SavesGame();
             UiManager._instance.TiaozhanShow(false);
             GameManager._instance.moneytxt.text = GameManager._instance.money.ToString();

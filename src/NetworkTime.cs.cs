@@ -15,13 +15,11 @@ public class NetworkTime : MonoBehaviour
     }
 
 	/// <summary>
-	/// The date string has no zero padding, so 2024-1-11 and 2024-11-1 both give "2024111".
+	/// The date string is zero-padded (yyyyMMdd), so later dates always compare greater.
 	/// </summary>
 	public void Star ()
     {
-        mothstr = System.DateTime.Now.Year.ToString() +
-                System.DateTime.Now.Month.ToString() +
-                System.DateTime.Now.Day.ToString();
+        mothstr = System.DateTime.Now.ToString("yyyyMMdd");
         tm.Chongzhi(mothstr);
 
         GameManager._instance.time_str = mothstr;
@@ -33,9 +31,7 @@ public class NetworkTime : MonoBehaviour
         // The request's response is not used. The date comes from the local clock once it
         // finishes.
         yield return new WaitUntil(() => www.isDone);
-        mothstr = System.DateTime.Now.Year.ToString() +
-                System.DateTime.Now.Month.ToString() +
-                System.DateTime.Now.Day.ToString();
+        mothstr = System.DateTime.Now.ToString("yyyyMMdd");
         tm.Chongzhi(mothstr);
 
         GameManager._instance.time_str = mothstr;

@@ -154,9 +154,9 @@ public class RenwuDate : MonoBehaviour
     //升级
     public void Shengji()
     {
-        // The price is read back from the displayed text, so Show must have run first. The charge
-        // is always in money, even when the card shows a star price.
-        if (GameManager._instance.Moneychange(-int.Parse(txt_lvmoney.text)))
+        // The price is read back from the displayed text, so Show must have run first. It is
+        // charged in stars when the seller has a star price, else in money.
+        if (mm.rdlist[id].stars_num == 0 ? GameManager._instance.Moneychange(-int.Parse(txt_lvmoney.text)) : GameManager._instance.Starschange(-int.Parse(txt_lvmoney.text)))
         {
             renwuData rd = mm.rdlist[id];
             if (rd.ex >= rd.ex_max && rd.lv < 10)

@@ -168,6 +168,7 @@ public class UiManager : MonoBehaviour
                     difbtnlist[i].transform.localPosition = new Vector2(0, 40);
                     UIMove(difbtnlist[i], kaishijiemian.transform.TransformPoint(new Vector2(0, 40 - (i - 5) * 80)), 1.5f);
                 }
+                else difbtnlist[i].SetActive(false);
             }
         }
         else if (_bo == 2)
@@ -244,10 +245,10 @@ public class UiManager : MonoBehaviour
                 if (wenbenindex >= 7)
                 {
 
-                    // Travel time is added to the clock. Minutes may exceed 59 here; TimeShow adds
-                    // only one hour on the next frame, so long trips lose the extra minutes.
-                    hours += (int)vi.time / 60;
-                    minutes += vi.time % 60;
+                    // Travel time is added to the clock; minutes past 59 carry into the hour.
+                    minutes += vi.time;
+                    hours += (int)minutes / 60;
+                    minutes %= 60;
                     // Caps arrival at 21:59 so the 22:00 settlement still fires after the trip.
                     if (hours >= 22)
                     {
@@ -339,6 +340,7 @@ public class UiManager : MonoBehaviour
         if (bo)
         {
             UIMove(Store, Left1_pos.position, 1.5f);
+            Store.GetComponent<StoreManager>().BoothCreat();
             BtnShow(false);
         }
         else

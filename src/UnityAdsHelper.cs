@@ -36,6 +36,8 @@ public class UnityAdsHelper : MonoBehaviour
         else
         {
             StopCoroutine("ShowBannerWhenReady");
+            StopCoroutine("MoneyAdd");
+            Hide(true);
         }
 
     }
@@ -117,6 +119,8 @@ public class UnityAdsHelper : MonoBehaviour
 
         Advertisement.Banner.SetPosition(BannerPosition.BOTTOM_LEFT);
         Advertisement.Banner.Show(myBanner);
+        StopCoroutine("MoneyAdd");
+        StartCoroutine("MoneyAdd");
     }
     public void ChayeShow()
     {
@@ -128,8 +132,8 @@ public class UnityAdsHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// Pays 2 coins every 1.4 s while a banner is loaded. The loop is started once in Start, so if
-    /// no banner is loaded at that moment it ends at once and never pays.
+    /// Pays 2 coins every 1.4 s while a banner is loaded. It is started in Start and again, one
+    /// loop at a time, each time the banner is shown.
     /// </summary>
     IEnumerator MoneyAdd()
     {
@@ -143,6 +147,7 @@ public class UnityAdsHelper : MonoBehaviour
     }
     public static void Hide(bool destroy = false)
     {
+        Advertisement.Banner.Hide(destroy);
     }
 
 

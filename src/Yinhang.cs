@@ -36,13 +36,12 @@ public class Yinhang : MonoBehaviour
     {
         try
         {
-            // If the text is not a whole number, Parse throws and infd keeps its previous value,
-            // so the limit check below uses the last valid amount.
+            // If the text is not a whole number, Parse throws and nothing is lent.
             infd = int.Parse(infdTxt.text);
         }
         catch
         {
- 
+            infd = 0;
         }
         // The warning shows when the new amount would push total debt past the cap.
         if(infd + qkmoney > qkmoneyMax)
@@ -90,12 +89,10 @@ public class Yinhang : MonoBehaviour
             if(yh_ex>=yh_exmax)//升级
             {
                 xinyonLv += 1;
-                // xinyonLv is raised first, so each new cap (experience and loan) is the old cap
-                // times the new level.
+                // xinyonLv is raised first, so the new cap is the old cap times the new level.
                 // Example: a cap of 100 at level 1 becomes 200 at level 2. Only one level is
                 // gained per repayment, even when the experience covers several.
                 yh_exmax *= xinyonLv;//升级所需经验乘等级加1
-                qkmoneyMax *= xinyonLv;//最高可贷款乘等级
             }
             qkmoney = 0;//清空欠款
             OnEnable();

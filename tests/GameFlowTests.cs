@@ -34,7 +34,10 @@ public class GameFlowTests : GameTest
         Assert.True(ChooseManager._instance.gameObject.activeSelf);
         Assert.Equal(2, ChooseManager._instance.state);
         Assert.Equal("该存档已存在,开启新存档会覆盖原有存档,是否开启新存档", ChooseManager._instance.content.text);
-        Do("click ChooseManager.Choose true");
+        // a cancelled overwrite leaves no survival values in a normal game
+        Do("click ChooseManager.Choose false", "click GameManager.Star 0");
+        Assert.Equal((2000f, 1), (gm.money, gm.beishu));
+        Do("click GameManager.SaveReturn", "set UiManager.tl 1", "click UiManager.Difficulty_choose 0", "click GameManager.Star 2", "click ChooseManager.Choose true");
         Assert.False(um.kaishijiemian.activeSelf);
         Assert.Equal(1000, gm.money);
         Assert.Contains("生存天数:0", um.tiaozhantxt.text);
@@ -76,7 +79,7 @@ public class GameFlowTests : GameTest
     [Fact]
     public void Job2_MissingSaveIsReported()
     {
-        Do("click UiManager.Difficulty_choose 1");
+        Do("click UiManager.Difficulty_choose 0", "click UiManager.Difficulty_choose 1");
         Assert.All(um.difbtnlist.Skip(4), b => Assert.False(b.activeSelf));
         Do("click GameManager.Star 0");
         Assert.Equal("未发现存档！", Xinxi_ui._instance.text.text);
@@ -204,10 +207,17 @@ public class GameFlowTests : GameTest
         Assert.Equal(2000, gm.money);
         Assert.Equal("挑战1:资金达到10000金币\n剩余时间:5", um.tiaozhantxt.text);
         Assert.DoesNotContain("读档时出错", Xinxi_ui._instance.text.text);
+        // winning the last challenge keeps the last one
+        gm.tiaozhanstate = gm.tiaozhanlist.Count - 1;
+        gm.tiaozhanlist[gm.tiaozhanstate] = new Tiaozhan { money = 0, time = 1 };
+        gm.Moneychange(0);
+        ToDayEnd(); Sleep();
+        Assert.Equal(gm.tiaozhanlist.Count - 1, gm.tiaozhanstate);
+        Assert.StartsWith("挑战" + gm.tiaozhanstate + ":", um.tiaozhantxt.text);
 
         // the next start screen remembers the challenge reached
         Do("click GameManager.SaveReturn");
-        Assert.Equal("挑战模式 :1", um.tiaozhanBtntxt.text);
+        Assert.Equal("挑战模式 :2", um.tiaozhanBtntxt.text);
     }
 
     [Fact]

@@ -355,7 +355,7 @@ public class MarketTests : GameTest
         Market(own: true);
         gm.money = 100;
         Do("click BoothItem[0].Choose", "click BoothShichang.Buy");
-        Assert.Equal("金币不足,无法进行购买", Msg);
+        Assert.Equal("已租赁", Card(0).stateTxt.text);
         Do("click BoothItem[7].Choose", "click BoothShichang.Zuling");
         gm.money = 1000;
         Do("click BoothItem[0].Choose", "click BoothShichang.Buy");
@@ -367,6 +367,12 @@ public class MarketTests : GameTest
         Assert.Equal("请在早上8点前进行出租", Msg);
         Assert.Equal(7, bm.boothlist[0].bc.Count);
         Assert.Equal(2, bs.Myboothlist[0].state);
+        // a stall bought in another district is found by value, not by its card's place
+        gm.money = 100000;
+        Travel(1);
+        Rent(0);
+        Do("click BoothShichang.BoothitemCreat false", "click BoothItem[0].Choose", "click BoothShichang.Buy");
+        Assert.Equal(new[] { 0, 1 }, bs.Myboothlist.Where(b => b.state == 2).Select(b => b.type));
     }
 
     [Fact]

@@ -47,13 +47,13 @@ public class PeopleTests : GameTest
         Do("click Yinhang.Huankuan");
         Assert.Equal(1850, gm.money);
         Assert.Equal("当前欠款: $0", yh.qkmoneyTxt.text);
-        // 3000 repaid fills the 1000 of credit experience: level 2 doubles the cap
+        // 3000 repaid fills the 1000 of credit experience: level 2, the cap stays
         Assert.Equal("信用等级:2", yh.xinyonLvTxt.text);
-        Assert.Equal("目前最高可贷款 $10000", yh.qkmoneyMaxTxt.text);
+        Assert.Equal("目前最高可贷款 $5000", yh.qkmoneyMaxTxt.text);
     }
 
     [Fact]
-    public void BankWarnsPastTheCapKeepsTheLastNumberAndRepaysAllOrNothing()
+    public void BankWarnsPastTheCapLendsNothingForANonNumberAndRepaysAllOrNothing()
     {
         NewGame(0);
         um.Yinhangobj.SetActive(true);
@@ -61,12 +61,11 @@ public class PeopleTests : GameTest
         Assert.True(yh.xinxi.activeSelf);
         Assert.Equal(2000, gm.money);
         Assert.Equal(0, yh.qkmoney);
-        // not a number: the last amount stays, so the warning stays
-        Borrow("abc");
-        Assert.True(yh.xinxi.activeSelf);
-        Assert.Equal(0, yh.qkmoney);
         Borrow("400");
         Assert.False(yh.xinxi.activeSelf);
+        Assert.Equal(2400, gm.money);
+        // not a number lends nothing, not the last amount again
+        Borrow("abc");
         Assert.Equal(2400, gm.money);
         // all or nothing: with the money short nothing is repaid
         gm.money = 100;
