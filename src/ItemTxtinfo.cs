@@ -13,15 +13,7 @@ public class ItemTxtinfo : MonoBehaviour
     void Awake()
     {
         _instance = this;
-        TextAsset ta = Resources.Load<TextAsset>("Item");
-        if (ta != null)
-        {
-            ReadItemInfo(ta.text);
-        }
-        else
-        {
-            Debug.LogError("物品表 Item.txt 未找到");
-        }
+        ReadItemInfo(Resources.Load<TextAsset>("Item").text);
     }
     //解析物品表
     void ReadItemInfo(string txt)

@@ -61,10 +61,7 @@ public class LomList : MonoBehaviour
     {
         go.SetActive(false);
         go.transform.SetParent(null);
-        if (!pool.Contains(go))
-        {
-            pool.Add(go);
-        }
+        pool.Add(go);
     }
 
     public GameObject ItemPop() { return Pop(itemlist, item); }

@@ -22,28 +22,12 @@ public class MaijiaManager : MonoBehaviour
     public int Suiji()
     {
         List<Gai> gs = YonrenScManager._in.Gailv(rwgllist);
-        int first = -1;//第一个已解锁的类型
-        for (int i = 0; i < rwgllist.Count; i++)
-        {
-            if (rwgllist[i].num > 0)
-            {
-                first = i;
-                break;
-            }
-        }
-        //全部未解锁时使用第一个类型
-        if (first == -1)
-        {
-            return rwgllist.Count > 0 ? rwgllist[0].id : 0;
-        }
         int r = Random.Range(0, gs[gs.Count - 1].scope_max + 1);
-        for (int i = 0; i < gs.Count; i++)
+        int i = 0;
+        while (gs[i].scope_max < r)
         {
-            if (rwgllist[i].num > 0 && gs[i].scope_min <= r && gs[i].scope_max >= r)
-            {
-                return gs[i].id;
-            }
+            i++;
         }
-        return gs[first].id;
+        return gs[i].id;
     }
 }

@@ -31,17 +31,13 @@ public class MapItem : MonoBehaviour
     //与当前所在地区的距离
     float Juli()
     {
-        if (transform.parent)
+        for (int i = 0; ; i++)
         {
-            for (int i = 0; i < transform.parent.childCount; i++)
+            MapItem mi = transform.parent.GetChild(i).GetComponent<MapItem>();
+            if (mi && mi.type == BoothManager._in.type)
             {
-                MapItem mi = transform.parent.GetChild(i).GetComponent<MapItem>();
-                if (mi && mi.type == BoothManager._in.type)
-                {
-                    return Vector3.Distance(transform.position, mi.transform.position);
-                }
+                return Vector3.Distance(transform.position, mi.transform.position);
             }
         }
-        return 1;
     }
 }

@@ -23,14 +23,10 @@ namespace UnityEngine.Advertisements
 
         public static class Banner
         {
-            public static BannerPosition position { get; private set; } = BannerPosition.BOTTOM_CENTER;
             public static bool isLoaded { get; private set; }
-            public static void SetPosition(BannerPosition bannerPosition) => position = bannerPosition;
+            public static void SetPosition(BannerPosition bannerPosition) { }
             public static void Show(string placementId) => isLoaded = true;
-            public static void Hide(bool destroy = false)
-            {
-                if (destroy) isLoaded = false;
-            }
+            public static void Hide(bool destroy = false) => isLoaded = false;
         }
     }
 }

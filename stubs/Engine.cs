@@ -28,10 +28,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Core.Destroy(obj);
 
-        public static GameObject Instantiate(GameObject original) => Cloner.Instantiate(original, null);
-        public static GameObject Instantiate(GameObject original, Transform parent) => Cloner.Instantiate(original, parent);
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Instantiate(original, parent);
+        public static GameObject Instantiate(GameObject original) => Cloner.Instantiate(original);
     }
 
     public sealed class GameObject : Object
@@ -42,7 +39,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -98,11 +94,6 @@ namespace UnityEngine
             foreach (var c in comps) if (c is T t) res.Add(t);
             return res.ToArray();
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
-        }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var res = new List<T>();
@@ -146,30 +137,13 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName) => go.SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
     {
         internal bool awoken, started, live, on = true;
-
-        public bool enabled
-        {
-            get => on;
-            set
-            {
-                if (on == value) return;
-                on = value;
-                if (Core.Quiet || destroyed || go == null || !go.activeInHierarchy) return;
-                if (value) Core.WakeBehaviour(this);
-                else Core.Sleep(this, false);
-            }
-        }
         public bool isActiveAndEnabled => on && !destroyed && go != null && go.activeInHierarchy;
     }
 
@@ -191,10 +165,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             foreach (var co in Core.coroutines) if (co.owner == (object)this && co.name == methodName) Core.Finish(co);
-        }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in Core.coroutines) if (co.owner == (object)this && co.root == routine) Core.Finish(co);
         }
         public void StopAllCoroutines() => Core.StopCoroutines(this);
 
@@ -218,14 +188,13 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal string name;
         internal IEnumerator root;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal float waited;
         internal int frame;
         internal bool done;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -236,7 +205,6 @@ namespace UnityEngine
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -294,22 +262,16 @@ namespace UnityEngine
 
     public class Time
     {
-        public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
 
     public static class Debug
     {
-        public static void Log(object message) { }
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
@@ -331,10 +293,9 @@ namespace UnityEngine
         public static bool Loading = true;
         public static int SceneRequested = -1;
 
-        public static void Wake(params GameObject[] order)
+        public static void Wake()
         {
             Loading = false;
-            foreach (var go in order) if (go) Core.Activate(go);
             foreach (var go in Core.objects.ToArray())
             {
                 foreach (var c in go.comps.ToArray())
@@ -348,9 +309,7 @@ namespace UnityEngine
         public static void Frame(float dt = 0.02f)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
-            Time.time += Time.deltaTime;
             Core.objects.RemoveAll(o => o.destroyed);
             Core.behaviours.RemoveAll(b => b.destroyed);
             var snapshot = Core.behaviours.ToArray();
@@ -360,11 +319,6 @@ namespace UnityEngine
                 if (b.started && Core.Runs(b)) Core.Call(b, "Update");
             Core.ResumeCoroutines();
             Core.RunInvokes();
-        }
-
-        public static void Run(float seconds, float dt = 0.02f)
-        {
-            for (float t = 0; t < seconds - 1e-5f; t += dt) Frame(dt);
         }
 
         public static void Reset()
@@ -379,7 +333,7 @@ namespace UnityEngine
             Core.behaviours.Clear();
             Core.coroutines.Clear();
             Core.invokes.Clear();
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0;
+            Time.deltaTime = 0;
             Time.timeScale = 1;
             Time.frameCount = 0;
             EventSystems.EventSystem.current.SetSelectedGameObject(null);
@@ -429,8 +383,7 @@ namespace UnityEngine
         {
             var m = FindMethod(b.GetType(), name, true);
             if (m == null) return;
-            var result = Invoke(m, b, null);
-            if (result is IEnumerator routine && b is MonoBehaviour mb) mb.StartCoroutine(routine);
+            Invoke(m, b, null);
         }
 
         internal static bool Runs(Behaviour b) => !b.destroyed && b.awoken && b.on && b.go.activeInHierarchy;
@@ -526,35 +479,22 @@ namespace UnityEngine
                 co.done = true;
                 return co;
             }
-            co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
             return co;
         }
 
-        // Runs the coroutine until its next wait (or its end); a nested IEnumerator runs inside it.
+        // Runs the coroutine until its next wait (or its end).
         static void Advance(Coroutine co)
         {
             try
             {
-                while (!co.done)
-                {
-                    var top = co.stack.Peek();
-                    bool more = top.MoveNext();
-                    if (co.done) return;
-                    if (!more)
-                    {
-                        co.stack.Pop();
-                        if (co.stack.Count == 0) { co.done = true; return; }
-                        continue;
-                    }
-                    var y = top.Current;
-                    if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-                    co.wait = y;
-                    co.waited = 0;
-                    co.frame = Time.frameCount;
-                    return;
-                }
+                bool more = co.root.MoveNext();
+                if (co.done) return;
+                if (!more) { co.done = true; return; }
+                co.wait = co.root.Current;
+                co.waited = 0;
+                co.frame = Time.frameCount;
             }
             catch
             {
@@ -573,8 +513,6 @@ namespace UnityEngine
                     return co.waited >= w.seconds - Epsilon;
                 case WaitUntil u:
                     return u.predicate();
-                case Coroutine other:
-                    return other.done;
                 default:
                     return true;
             }
@@ -592,7 +530,6 @@ namespace UnityEngine
             foreach (var co in coroutines.ToArray())
             {
                 if (co.done) continue;
-                if (co.owner.destroyed || !co.owner.go.activeInHierarchy) { co.done = true; continue; }
                 if (Ready(co)) Advance(co);
             }
             coroutines.RemoveAll(c => c.done);
@@ -621,30 +558,22 @@ namespace UnityEngine
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
         static readonly Dictionary<Type, bool> plainStruct = new Dictionary<Type, bool>();
 
-        internal static T Instantiate<T>(T original, Transform parent) where T : Object
+        internal static GameObject Instantiate(GameObject original)
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
-            var srcRoot = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcRoot == null)
-            {
-                var copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-                copy.destroyed = false;
-                return (T)copy;
-            }
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root;
             Core.quiet++;
             try
             {
-                root = CloneTree(srcRoot, map);
+                root = CloneTree(original, map);
                 foreach (var pair in map)
                     if (pair.Key is Component src && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
-                root.name = srcRoot.name + "(Clone)";
-                if (parent != null) root.transform.SetParent(parent, false);
+                root.name = original.name + "(Clone)";
             }
             finally { Core.quiet--; }
             if (!Core.Quiet && root.activeInHierarchy) Core.Activate(root);
-            return (T)map[original];
+            return root;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
@@ -678,7 +607,7 @@ namespace UnityEngine
                 f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, 0));
         }
 
-        // Serialized fields: public or [SerializeField] ones of the game's classes, every field of the stand-in's own
+        // Serialized fields: public ones of the game's classes, every field of the stand-in's own
         // component classes (their state is what Unity would serialize), never [NonSerialized], static or readonly ones.
         static FieldInfo[] Fields(Type type)
         {
@@ -693,7 +622,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f, bool all) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
-            && (all || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && SerializableType(f.FieldType);
+            && (all || f.IsPublic) && SerializableType(f.FieldType);
 
         static bool SerializableType(Type t)
         {

@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingOrder { get; set; }
     }
 
     public class SpriteRenderer : Renderer
@@ -35,9 +34,7 @@ namespace UnityEngine
 
         public AnimatorUpdateMode updateMode { get; set; }
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.RemoveAll(t => t == name);
     }
 
     public class AudioClip : Object { }
@@ -97,7 +94,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
     }
@@ -153,11 +149,8 @@ namespace UnityEngine
 
     public class WWW
     {
-        public WWW(string url) { this.url = url; }
-        public string url { get; }
+        public WWW(string url) { }
         public bool isDone => true;
-        public string error => "no network";
-        public string text => "";
     }
 
     public class AndroidJavaException : Exception
@@ -181,7 +174,6 @@ namespace UnityEngine
         }
 
         public T Call<T>(string methodName, params object[] args) => (T)Answer(methodName, args);
-        public void Call(string methodName, params object[] args) => Answer(methodName, args);
 
         object Answer(string method, object[] args)
         {
@@ -208,8 +200,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) => StandIn.SceneRequested = sceneBuildIndex;
-        // Scenes have no names here: a number names its index, anything else scene 0.
-        public static void LoadScene(string sceneName) => StandIn.SceneRequested = int.TryParse(sceneName, out int n) ? n : 0;
     }
 }
 

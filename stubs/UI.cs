@@ -14,9 +14,8 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static readonly EventSystem standing = new EventSystem();
-        static EventSystem chosen;
 
-        public static EventSystem current { get => chosen ?? standing; set => chosen = value; }
+        public static EventSystem current => standing;
 
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
@@ -36,8 +35,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
-        public Material material { get; set; }
     }
 
     public class MaskableGraphic : Graphic
@@ -101,8 +98,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public OptionData() { }
-            public OptionData(string text) { this.text = text; }
         }
 
         List<OptionData> list = new List<OptionData>();
