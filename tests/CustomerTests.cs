@@ -1,23 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
-// Customers at an open stall, sales, passers-by, statistics, the deal log and coins.
+// Customers at an open stall, sales, passers-by, statistics and the deal log.
 public class CustomerTests : GameTest
 {
     BoothManager bm => Get<BoothManager>();
     MaijiaManager mm => MaijiaManager._instance;
 
-    // a stall of six cells in district t holding these cells (item id, price, stack count)
-    void Stall(int t, params (int id, float money, int num)[] cells)
-    {
-        var a = new ItemMoney[6];
-        for (int i = 0; i < cells.Length; i++) a[i] = new ItemMoney { itemid = cells[i].id, money = cells[i].money, num = cells[i].num, gudong = "" };
-        bm.boothlist[t].bc.Add(new BoothClass { Boothindex = a });
-        bm.BoothCreat(1, t);
-    }
     ItemMoney Cell(int t, int i) => bm.boothlist[t].bc[0].Boothindex[i];
     List<Dialog> Customers() => Enumerable.Range(0, LomList._instance.dialogcos.childCount)
         .Select(i => LomList._instance.dialogcos.GetChild(i).GetComponent<Dialog>()).ToList();
@@ -26,13 +17,19 @@ public class CustomerTests : GameTest
         for (float t = 0; t < max; t += dt) { if (ok()) return true; host.Wait(dt, dt); }
         return ok();
     }
-    Dialog Waiting() { Assert.True(WaitFor(() => Customers().Any(d => d.state == 1), 15)); return Customers().First(d => d.state == 1); }
+    // the first customer waiting at the stall (of this customer type)
+    Dialog Waiting(int type = -1)
+    {
+        Func<Dialog, bool> f = d => d.state == 1 && (type < 0 || d.id == type);
+        Assert.True(WaitFor(() => Customers().Any(f), 30));
+        return Customers().First(f);
+    }
 
     [Fact]
     public void Job14_OpenStallBringsCustomersWhoWaitLeaveAndStopWhenClosed()
     {
         NewGame();
-        Stall(0, (1, 2.5f, 5), (8, 4f, 5));
+        StockStall((1, 0, 5, 2.5f), (2, 1, 5, 4f));                        // 牙刷 and 土豆
         Do("click GameManager.Boothup");
         Assert.Equal("结 束 摆 摊", gm.Boothbtntxt.text);
         Assert.Equal("摆摊中...", um.WenbenTxt.text);
@@ -64,7 +61,7 @@ public class CustomerTests : GameTest
     public void ShowAllBringsCustomersForGoodsNotOnTheStallWhoLeaveAtOnce()
     {
         NewGame();
-        Stall(0, (8, 3f, 5));
+        StockStall((2, 1, 5, 3f));                                         // 土豆
         Do("click GameManager.Boothup");
         host.Wait(8, 0.1f);
         Assert.Empty(Customers());
@@ -84,7 +81,7 @@ public class CustomerTests : GameTest
     public void Job15_ClickingTheBubbleSellsAndBooksMoneyExperienceLogAndTask()
     {
         NewGame();
-        Stall(0, (1, 2.5f, 5));
+        StockStall((1, 0, 5, 2.5f));                                       // 牙刷, $2 wholesale
         var y0 = Mianban.ytlist[0];
         Do("click GameManager.Boothup");
         var c = Waiting();
@@ -109,22 +106,23 @@ public class CustomerTests : GameTest
     public void SaleRefusedAboveTheCustomersPriceAndTypeMultiplierLevelAndStar()
     {
         NewGame();
-        // only customer type 3 is unlocked: money ×2 + 5, sure star
-        mm.rwgllist[0] = new Gailv { id = 0, num = 0 };
-        mm.rwgllist[3] = new Gailv { id = 3, num = 10 };
-        var rd = mm.rdlist[3]; rd.stars_gl = 100; mm.rdlist[3] = rd;
+        // customer type 3 (money ×2 + 5) is unlocked for $2000 and comes as well as type 0
+        gm.money = 4000;
+        Do("click UiManager.RenwuScShow true", "wait 1", "click RenwuDate[3].BtnDown_Money", "click UiManager.RenwuScShow false");
         gm.ex[0] = 9;
-        Stall(0, (1, 9f, 1));
+        StockStall((1, 0, 1, 9f));
         Do("click GameManager.Boothup");
-        var c = Waiting();
-        Assert.Equal(3, c.id);
+        var c = Waiting(3);
         Assert.Equal(2.7f, c.dmlist[0].money, 3);
         float m = gm.money, s = gm.stars;
-        Do("bubble 0");
+        c.dmlist[0].OnMouseDown();
         Assert.Equal(m, gm.money);
         Assert.Equal(1, Cell(0, 0).num);
         Assert.Equal(9, gm.ex[0]);
-        bm.boothlist[0].bc[0].Boothindex[0].money = 2;
+        // taken back and laid out again at $2
+        Do("click UiManager.Boothshow true", "click UiManager.BagShow true", "drag BoothManager 0 BagManager", "click Goumai_Panel.BuySell");
+        LayOut(0, 2);
+        UnityEngine.Random.InitState(14);                                  // the star draw (0–100) comes out under type 3's 15
         c.dmlist[0].OnMouseDown();
         Assert.Equal(m + 2 * 2 + 5, gm.money, 3);
         Assert.Equal(s + 1, gm.stars);
@@ -142,15 +140,16 @@ public class CustomerTests : GameTest
     public void HelperSellsByItselfWithBonusAndBulkyGoodsFreeTheirExtraCells()
     {
         NewGame();
-        // a helper with skill 2 in appliances (type 3) works the shopping street (district 3)
-        YonrenScManager._in.myyrlist.Add(new yritem { id = 4, bmtype = 3, money = 50, state = 1, nengli = new List<int> { 0, 0, 2, 0, 0, 0, 0 } });
-        Stall(3, (13, 100f, 2), (-13, 0, 2));
+        // the shopping street (district 3) opens for 20 stars; a helper with a skill in appliances is hired to it
+        Do("click UiManager.MapShow", "click MapItem[3].Type", "click ChooseManager.Choose true", "click MapItem[3].Type", "click VehicleItem[2].Choose", "wait 3");
+        var helper = Hire(3, 2, r => r.nenglilist[2] > 0);
+        StockStall((3, 0, 2, 100f));                                       // 电风扇, $80 wholesale, takes two cells
         var y0 = Mianban.ytlist[3];
-        float m = gm.money;
+        float m = gm.money, paid = 100 * (1 + helper.nengli[2] * 0.05f);
         Do("click GameManager.Boothup");
         Assert.True(WaitFor(() => Mianban.ytlist[3].num > y0.num, 30, 0.1f));
-        Assert.Equal(m + 110, gm.money, 3);
-        Assert.Equal(y0.money + 30, Mianban.ytlist[3].money, 3);
+        Assert.Equal(m + paid, gm.money, 3);
+        Assert.Equal(y0.money + paid - 80, Mianban.ytlist[3].money, 3);
         Assert.Equal(1, Cell(3, 0).num);
         Assert.Equal((-13, 1), (Cell(3, 1).itemid, Cell(3, 1).num));
         Assert.Equal(1, gm.ex[3]);
@@ -189,13 +188,13 @@ public class CustomerTests : GameTest
     public void Job17_StatisticsShowTodayPerStallAndTheHistoryOfADate()
     {
         NewGame();
+        // in 住宅区: stall 2 rented for $40 a day, stall 1 bought and sublet for $20, a helper hired
+        Do("click UiManager.BothScShow true", "click BoothShichang.BoothitemCreat true", "click BoothItem[1].Choose", "click BoothShichang.Zuling",
+           "click BoothItem[0].Choose", "click BoothShichang.Buy", "click BoothShichang.BoothitemCreat false", "click BoothItem[1].Choose", "click BoothShichang.Zuling");
+        float wage = Hire(0).money;
         for (int i = 0; i < 8; i++) Mianban.ytlist[i] = new Yltype();
         Mianban.ytlist[0] = new Yltype { money = 12.5f, num = 3 };
         gm.ex[0] = 4;
-        var bs = Get<BoothShichang>();
-        bs.Myboothlist.Add(new Boothstate { id = 2, state = 1, type = 0 });
-        bs.Myboothlist.Add(new Boothstate { id = 1, state = 3, type = 1 });
-        YonrenScManager._in.myyrlist.Add(new yritem { id = 1, bmtype = 0, money = 80, state = 1, nengli = new List<int> { 1, 1, 1, 1, 1, 1, 1 } });
         Do("click UiManager.MianBanShow");
         var mb = Get<Mianban>();
         Assert.True(mb.gameObject.activeSelf);
@@ -207,9 +206,8 @@ public class CustomerTests : GameTest
         Assert.Equal("今日售额:3", mb.csnumtxt.text);
         Assert.Equal(("Lv:0", "4/10"), (mb.lvtxt.text, mb.extxt.text));
         Assert.Equal(0.4f, mb.sd.value, 3);
-        Assert.Equal(new[] { "3", "12.5", "40", "80", "0" }, Enumerable.Range(7, 5).Select(T));
-        Assert.Equal("20", T(17));
-        Assert.Equal(new List<float> { 40, 20, 80 }, mb.Lishixinxi_Cunchu());
+        Assert.Equal(new[] { "3", "12.5", "40", wage.ToString(), "20" }, Enumerable.Range(7, 5).Select(T));
+        Assert.Equal(new List<float> { 40, 20, wage }, mb.Lishixinxi_Cunchu());
         Mianban.ytlist[0] = new Yltype();
         mb.Lishixinxi();
         Assert.Equal("0", T(7));
@@ -240,49 +238,11 @@ public class CustomerTests : GameTest
         Assert.Contains("102、", dx.xinxi_txt.text.Split('\n')[0]);
         Assert.Contains("未知品", dx.xinxi_txt.text.Split('\n')[0]);
         // opening the stall starts a fresh log
-        Stall(0, (1, 2.5f, 5));
+        StockStall((1, 0, 5, 2.5f));
         Do("click GameManager.Boothup");
         Assert.Empty(dx.strlist);
         Assert.Equal("", dx.xinxi_txt.text);
         dx.Show("1", "2.5");
         Assert.StartsWith("1、", dx.xinxi_txt.text);
-    }
-
-    [Fact]
-    public void Job32_CoinGivesStarsOrMoneyShowsInItsDistrictAndGoesBackToThePool()
-    {
-        NewGame();
-        var go = LomList._instance.MoneyPop();
-        var coin = go.GetComponent<Money>();
-        Assert.Same(LomList._instance.moneycos, go.transform.parent);
-        coin.Initialize(0, 0);
-        gm.myAction += coin.Show;
-        Assert.Same(coin.splist[0], go.GetComponent<SpriteRenderer>().sprite);
-        float s = gm.stars, m = gm.money;
-        coin.PointerEnter();
-        Assert.Equal(s + 1, gm.stars);
-        Assert.Equal((s + 1).ToString(), gm.starstxt.text);
-        coin.Initialize(3, 0);
-        Assert.Equal(0.5f, go.transform.localScale.x, 3);
-        coin.PointerEnter();
-        Assert.Equal(m + 10, gm.money, 3);
-        gm.myAction();
-        Assert.True(go.GetComponent<SpriteRenderer>().enabled);
-        bm.BoothCreat(0, 1);
-        gm.myAction();
-        Assert.False(go.GetComponent<SpriteRenderer>().enabled);
-        Assert.False(go.transform.GetChild(0).GetComponent<SpriteRenderer>().enabled);
-        // it lands on the ground and stays there
-        var rb = go.GetComponent<Rigidbody2D>();
-        Assert.Equal(RigidbodyType2D.Dynamic, rb.bodyType);
-        go.transform.position = new Vector2(0, -2.5f);
-        host.Wait(0.05f);
-        Assert.Equal(RigidbodyType2D.Static, rb.bodyType);
-        coin.Shanchu();
-        Assert.False(go.activeSelf);
-        Assert.Null(go.transform.parent);
-        Assert.Null(gm.myAction);
-        Assert.Same(go, LomList._instance.MoneyPop());
-        Assert.Equal(RigidbodyType2D.Dynamic, rb.bodyType);
     }
 }

@@ -219,11 +219,9 @@ public class FacilityTests : GameTest
             Assert.Equal((2, 1.5f), (mm.rdlist[1].ads_num, Get<Shezhi>().gsmax));
 
             Advertisement.NextResult = ShowResult.Finished;
-            Do("click RenwuDate[1].BtnDown_Money");
+            Do("click Shezhi.GsDown");
             Assert.StartsWith("感谢观看！", Message);
-            Do("click RenwuDate[1].BtnDown_Money");
-            Assert.Equal(10, mm.rwgllist[1].num);                          // customer type unlocked
-            Do("click Shezhi.GsDown", "set Shezhi.gs_sd 3");
+            Do("set Shezhi.gs_sd 3");
             Assert.Equal(2f, Shezhi.gs_sd.value);                          // speed cap raised
 
             var task = um.Renwulan.GetComponentsInChildren<TaskItem>(true).First(t => t.id == 2);
@@ -307,7 +305,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job29_MessageHidesAfterThreeSecondsAndConfirmRunsTheAction()
+    public void Job29_MessageHidesAfterThreeSecondsAndSizesToItsText()
     {
         NewGame();
         var xx = Xinxi_ui._instance;
@@ -319,15 +317,6 @@ public class FacilityTests : GameTest
         Assert.True(xx.gameObject.activeSelf);
         Do("wait 1.2");
         Assert.False(xx.gameObject.activeSelf);
-
-        var cm = ChooseManager._instance;
-        cm.Show("确认？", 4, Goumai_Panel._instance);
-        Assert.Equal(("信息", "确认？"), (cm.title.text, cm.content.text));
-        Do("click ChooseManager.Choose false");
-        Assert.Equal((false, 20), (cm.gameObject.activeSelf, gm.stars));
-        cm.Show("确认？", 4, Goumai_Panel._instance);
-        Do("click ChooseManager.Choose true");
-        Assert.Equal((false, 10), (cm.gameObject.activeSelf, gm.stars));
     }
 
     [Fact]

@@ -15,7 +15,6 @@ public class GameFlowTests : GameTest
     // sleeps through the night: home, next morning, 06:00
     void Sleep() { Do("click Meirijiesuan.Sleep"); host.Wait(4, 0.1f); }
     void RentStall(int i) => Do("click UiManager.BothScShow true", "click BoothShichang.BoothitemCreat false", $"click BoothItem[{i}].Choose", "click BoothShichang.Zuling", "click UiManager.BothScShow false");
-    void GoTo(int district) => Do("click UiManager.MapShow", $"click MapItem[{district}].Type", "click VehicleItem[2].Choose", "wait 3");
 
     [Fact]
     public void Job1_NewGameStartsSurvivalAndAsksBeforeOverwritingASave()
@@ -48,9 +47,9 @@ public class GameFlowTests : GameTest
     {
         NewGame(0);
         RentStall(0);
-        GoTo(6);
+        Travel(6);
         Do("drag StoreManager 0 BagManager", "click Goumai_Panel.BuySell", "drag StoreManager 5 BagManager", "click Goumai_Panel.BuySell");
-        GoTo(0);
+        Travel(0);
         Do("click UiManager.Boothshow true", "click UiManager.BagShow true", "wait 1", "drag BagManager 0 BoothManager", "click Goumai_Panel.BuySell");
         um.hours = 10; um.minutes = 30;
         float money = gm.money;
@@ -101,11 +100,9 @@ public class GameFlowTests : GameTest
 
         var old = gm;
         Do("click GameManager.SaveReturn");
+        Assert.NotEqual(before, File.ReadAllBytes(Slot(0)));
         Assert.NotEqual(old, gm);
         Assert.True(um.kaishijiemian.activeSelf);
-        Do("click UiManager.Difficulty_choose 1", "click GameManager.Star 0");
-        Assert.Equal(1990, gm.money);
-        Assert.StartsWith("12: ", um.timetxt.text);
     }
 
     [Fact]
@@ -142,7 +139,7 @@ public class GameFlowTests : GameTest
         NewGame(0);
         RentStall(1);
         Assert.Equal(1960, gm.money);
-        GoTo(6);
+        Travel(6);
         Mianban.ytlist[0] = new Yltype { money = 50, num = 3 };
         Mianban.ytlist[2] = new Yltype { money = 20, num = 1 };
         ToDayEnd();

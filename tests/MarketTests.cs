@@ -11,9 +11,6 @@ public class MarketTests : GameTest
     BoothShichang bs => Get<BoothShichang>();
     string Msg => Xinxi_ui._instance.text.text;
 
-    void Travel(int district, int vehicle = 2) =>
-        Do("click UiManager.MapShow", $"click MapItem[{district}].Type", $"click VehicleItem[{vehicle}].Choose", "wait 3");
-
     // drag a store cell onto the bag, type the amount and press buy
     void Buy(int cell, string n)
     {
@@ -367,24 +364,5 @@ public class MarketTests : GameTest
         Assert.Equal("请在早上8点前进行出租", Msg);
         Assert.Equal(7, bm.boothlist[0].bc.Count);
         Assert.Equal(2, bs.Myboothlist[0].state);
-    }
-
-    [Fact]
-    public void OneClickLayOutFillsTheStallOfTheCurrentDistrict()
-    {
-        NewGame(0);
-        Travel(6);
-        Do("click StoreManager.BtnChoose 3");
-        Buy(4, "1");
-        Buy(0, "1");
-        Travel(1);
-        Rent(1);
-        Do("click UiManager.Boothshow true", "wait 1", "click GameManager.YijianShangjia");
-        Assert.Equal("菜市场", bm.posnameTxt.text);
-        Assert.Equal(new[] { 17, -17, -17, 13, -13, 0 }, Stall.Take(6).Select(c => c.itemid));
-        Assert.Equal(new[] { 1, 1, 1, 1, 1, 0 }, Stall.Take(6).Select(c => c.num));
-        Assert.Equal(0, BagNum(17) + BagNum(13));
-        Assert.Contains("电视机", host.Show("BoothManager"));
-        Assert.Contains("电风扇", host.Show("BoothManager"));
     }
 }

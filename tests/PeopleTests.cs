@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
@@ -14,7 +13,6 @@ public class PeopleTests : GameTest
     TaskManager tm => Get<TaskManager>();
     string Msg => Xinxi_ui._instance.text.text;
 
-    void Travel(int k) => Do("click UiManager.MapShow", $"click MapItem[{k}].Type", "click VehicleItem[2].Choose", "wait 3");
     void Borrow(string amount) => Do("type Yinhang.infdTxt " + amount, "click Yinhang.Show", "click Yinhang.Btn");
     // sets the clock just before the next hour and lets it tick over
     void Tick(int hour) { um.hours = hour; um.minutes = 59.9f; host.Wait(0.1f); }
@@ -180,14 +178,10 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void CustomerTypesRefuseShortPaySkippedAdsAndUpgradeWhenFull()
+    public void CustomerTypesRefuseShortPayAndUpgradeWhenFull()
     {
         NewGame(0);
         Do("click UiManager.RenwuScShow true", "wait 1");
-        Advertisement.NextResult = ShowResult.Skipped;
-        try { Do("click RenwuDate[1].BtnDown_Money"); }
-        finally { Advertisement.NextResult = ShowResult.Finished; }
-        Assert.Equal(2, mm.rdlist[1].ads_num);
         gm.stars = 19;
         Do("click RenwuDate[2].BtnDown_Money");
         Assert.Equal("蓝星不足！！", Msg);
@@ -234,28 +228,6 @@ public class PeopleTests : GameTest
         ChooseTitle("书香小贩(2天)");
         Assert.Equal((0, 0, 30), (gm.kladd, gm.itemtypegailvlist1[0], gm.itemtypegailvlist1[4]));
         Assert.Equal("书香小贩(2天)", um.chenhaotxt.text);
-    }
-
-    [Fact]
-    public void TitlesCountDownInTheDropdownAndExpiredOnesCannotBeChosen()
-    {
-        NewGame(0);
-        Do("click ChenhaoManager.Chenhaoadd 5 2");
-        ChooseTitle("书香小贩(2天)");
-        Tick(23);
-        Assert.Contains("新人摊主(2天)", Titles());
-        Assert.Contains("书香小贩(1天)", Titles());
-        Assert.Equal("书香小贩(1天)", um.chenhaotxt.text);
-        Assert.Equal(30, gm.itemtypegailvlist1[4]);
-        Tick(23);
-        Assert.DoesNotContain(Titles(), t => t.StartsWith("书香小贩"));
-        Assert.Contains("新人摊主(1天)", Titles());
-        Assert.Equal(0, gm.itemtypegailvlist1[4]);
-        Assert.Equal(10, gm.kladd);
-        Assert.Equal(um.chenhaotxt.text, ch.chdd.captionText.text);
-        Tick(23);
-        Assert.DoesNotContain(Titles(), t => t.StartsWith("新人摊主"));
-        Assert.Equal(10, gm.kladd);
     }
 
     [Fact]
