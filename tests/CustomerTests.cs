@@ -86,7 +86,7 @@ public class CustomerTests : GameTest
         Do("click GameManager.Boothup");
         var c = Waiting();
         float m = gm.money;
-        Do("bubble 0");
+        Do("bubble 0", "bubble 0");                                        // the second click, on the flying bubble, buys nothing
         Assert.Equal(m + 2.5f, gm.money, 3);
         Assert.Equal(((int)gm.money).ToString(), gm.moneytxt.text);
         Assert.Equal(4, Cell(0, 0).num);

@@ -231,10 +231,11 @@ public class FacilityTests : GameTest
             Do("set Shezhi.tl 1", "click Shezhi.BannnerShow", "wait 1");
             Assert.True(Advertisement.Banner.isLoaded);
             Assert.Same(Get<Shezhi>().splist[0], Get<Shezhi>().tl.transform.GetChild(0).GetComponent<Image>().sprite);
-            Do("click GameManager.SaveReturn");                            // a banner shown at start pays 2 every 1.4 s
-            float before = gm.money;
-            host.Wait(3, 0.1f);
+            float before = gm.money;                                       // the banner pays 2 every 1.4 s while shown
+            host.Wait(2.5f, 0.1f);
             Assert.Equal(before + 4, gm.money);
+            Do("set Shezhi.tl 0", "click Shezhi.BannnerShow", "wait 3");   // switched off it hides and pays no more
+            Assert.Equal((false, before + 4), (Advertisement.Banner.isLoaded, gm.money));
         }
         finally
         {

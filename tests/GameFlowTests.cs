@@ -142,6 +142,7 @@ public class GameFlowTests : GameTest
         NewGame(0);
         RentStall(1);
         Assert.Equal(1960, gm.money);
+        float wage = Hire(0).money;
         Travel(6);
         Mianban.ytlist[0] = new Yltype { money = 50, num = 3 };
         Mianban.ytlist[2] = new Yltype { money = 20, num = 1 };
@@ -153,8 +154,9 @@ public class GameFlowTests : GameTest
         Assert.Contains("物品出售总盈利:$ 70", panel);
         Assert.Contains("总销售数:4", panel);
         Assert.Contains("摊位租赁花费:40", panel);
+        Assert.Contains("员工工资:" + wage, panel);
         Assert.Contains("btntxt: 睡觉", panel);
-        Assert.Equal(1920, gm.money);
+        Assert.Equal(1920 - 2 * wage, gm.money, 2);                     // the wage paid on hiring and at day end
         var row = Get<Mianban>().lsjllist.Single();
         Assert.Equal((1, 1, 1, 50f, 3), (row.year, row.month, row.day, row.money[0], row.num[0]));
         Assert.All(Mianban.ytlist, y => Assert.Equal(0, y.num));

@@ -107,6 +107,11 @@ public class MarketTests : GameTest
         Assert.Equal(14, bag.bag_cos.childCount);
         Do("set BagManager.dn 1", "click BagManager.BoothCreat");
         Assert.Contains("nametxt: 洗发水", host.Show("BagManager"));
+        // bought while the bag shows only their category, the new stack is counted once
+        Do("set BagManager.dn 2", "click BagManager.BoothCreat", "click StoreManager.BtnChoose 2");
+        Buy(0, "5");
+        Buy(0, "5");
+        Assert.Equal(10, BagNum(store.store_cos.GetChild(0).GetComponent<Item>().id));
     }
 
     [Fact]
@@ -188,6 +193,28 @@ public class MarketTests : GameTest
     }
 
     [Fact]
+    public void OneClickLayOutFillsOnlyFreeCellsAndUnloadSkipsHiddenCells()
+    {
+        NewGame(0);
+        Travel(6);
+        Do("click StoreManager.BtnChoose 3");
+        Buy(4, "1");
+        Buy(0, "1");
+        Do("click StoreManager.BtnChoose 1");
+        Buy(0, "2");
+        Travel(0);
+        Rent(0);
+        Rent(1);
+        Do("click UiManager.Boothshow true", "click UiManager.BagShow true", "wait 1", "select BoothManager.boothbtn_cos/1", "click BoothManager.Booth_zhihuan");
+        // 电视机 taken back frees cells 0-2 before the goods in 3-5: the second one-click writes only into free cells
+        Do("click GameManager.YijianShangjia", "drag BoothManager 0 BagManager", "click Goumai_Panel.BuySell", "click GameManager.YijianShangjia");
+        Assert.Equal(new[] { 17, -17, -17, 13, -13, 1, 1, 0, 0, 0, 0, 0 }, Stall.Select(c => c.itemid));
+        // back on the 6-cell stall, unloading leaves the hidden cells of the 12-cell one alone
+        Do("select BoothManager.boothbtn_cos/0", "click BoothManager.Booth_zhihuan", "click BoothManager.XieHuo");
+        Assert.All(bag.baglist, b => Assert.Equal(0, b.id));
+    }
+
+    [Fact]
     public void Job13_CustomerSpotsAreBoughtAndTheLabelShowsTheNextPrice()
     {
         NewGame(0);
@@ -263,6 +290,10 @@ public class MarketTests : GameTest
         Assert.True(gm.vehicle[3]);
         Assert.Equal(0, gm.money);
         Assert.Equal("学校", bm.posnameTxt.text);
+        // minutes past :59 carry into the hour
+        gm.money = 100; um.hours = 8; um.minutes = 50;
+        Travel(6, 1);
+        Assert.Equal((9, 11), (um.hours, (int)um.minutes));
     }
 
     [Fact]
@@ -309,6 +340,7 @@ public class MarketTests : GameTest
     public void NightMarketSellsThirtyRandomGoodsAntiquesOneAtATimeStarsInStars()
     {
         NewGame(0);
+        Travel(6);                                                         // the open store is rebuilt on arrival
         um.hours = 20;
         Travel(5);
         Assert.Equal("夜市", store.title.text);

@@ -207,6 +207,12 @@ public class PeopleTests : GameTest
         Assert.False(Card(3).obj_shengji.activeSelf);
         var up = mm.rdlist[3];
         Assert.Equal((1, 0f, 20f, 8.5f, 15), (up.lv, up.ex, up.ex_max, up.speed, mm.rwgllist[3].num));
+        // a type priced in stars (20) upgrades for stars: a tenth of 20
+        gm.stars = 22;
+        Do("click RenwuDate[2].BtnDown_Money");
+        rd = mm.rdlist[2]; rd.ex = rd.ex_max; mm.rdlist[2] = rd;
+        Do("click UiManager.RenwuScShow false", "wait 1", "click UiManager.RenwuScShow true", "click RenwuDate[2].Shengji");
+        Assert.Equal((0, 50f, 1), (gm.stars, gm.money, mm.rdlist[2].lv));
     }
 
     [Fact]
@@ -261,7 +267,7 @@ public class PeopleTests : GameTest
         Do("click TaskManager.StateShow", "wait 1.5");
         Assert.False(tm.tishi.activeSelf);
         // a new date opens the daily tasks again, the others stay done
-        gm.time_str = "1";
+        gm.time_str = System.DateTime.Now.AddDays(-1).ToString("yyyyMMdd");
         NetworkTime._instance.Star();
         Do("click TaskManager.StateShow");
         Assert.Equal(0, tm.tasklist[0].state);
