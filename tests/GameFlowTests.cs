@@ -14,7 +14,6 @@ public class GameFlowTests : GameTest
     void ToDayEnd() { um.hours = 21; um.minutes = 59.5f; host.Wait(0.5f); }
     // sleeps through the night: home, next morning, 06:00
     void Sleep() { Do("click Meirijiesuan.Sleep"); host.Wait(4, 0.1f); }
-    void RentStall(int i) => Do("click UiManager.BothScShow true", "click BoothShichang.BoothitemCreat false", $"click BoothItem[{i}].Choose", "click BoothShichang.Zuling", "click UiManager.BothScShow false");
 
     [Fact]
     public void Job1_NewGameStartsSurvivalAndAsksBeforeOverwritingASave()
@@ -28,7 +27,7 @@ public class GameFlowTests : GameTest
         Assert.False(Newbieguide._instance.gameObject.activeSelf);
         gm.Moneychange(-10);
 
-        Do("click GameManager.SaveReturn", "set UiManager.tl 1", "click UiManager.Difficulty_choose 0", "click GameManager.Star 2");
+        Do("click GameManager.SaveReturn", "click UiManager.Difficulty_choose 0", "click GameManager.Star 2");
         Assert.True(um.kaishijiemian.activeSelf);
         Assert.True(ChooseManager._instance.gameObject.activeSelf);
         Assert.Equal(2, ChooseManager._instance.state);
@@ -49,7 +48,7 @@ public class GameFlowTests : GameTest
     public void Job2_LoadOffersSavedSlotsAndBringsTheGameBack()
     {
         NewGame(0);
-        RentStall(0);
+        Rent(0);
         Travel(6);
         Do("drag StoreManager 0 BagManager", "click Goumai_Panel.BuySell", "drag StoreManager 5 BagManager", "click Goumai_Panel.BuySell");
         Travel(0);
@@ -140,7 +139,7 @@ public class GameFlowTests : GameTest
     public void Job5_DayEndSettlesRentsAndSalesAndSleepWakesAtHome()
     {
         NewGame(0);
-        RentStall(1);
+        Rent(1);
         Assert.Equal(1960, gm.money);
         float wage = Hire(0).money;
         Travel(6);
@@ -176,7 +175,7 @@ public class GameFlowTests : GameTest
     public void Job5_RentThatEmptiesTheTillBankruptsAndRestarts()
     {
         NewGame(0);
-        RentStall(1);
+        Rent(1);
         gm.Moneychange(-(gm.money - 40));
         ToDayEnd();
         Assert.Equal(0, gm.money);

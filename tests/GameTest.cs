@@ -31,12 +31,21 @@ public abstract class GameTest : IDisposable
     protected void LayOut(int cell, float price) =>
         Do($"drag BagManager {cell} BoothManager", $"type Goumai_Panel.infid {price}", "click Goumai_Panel.Num", "click Goumai_Panel.BuySell");
 
+    // opens the stall market list (the button toggles between market and own stalls)
+    protected void Market(bool own = false)
+    {
+        Do("click UiManager.BothScShow true");
+        for (int k = 0; k < 2 && Get<BoothShichang>().typetxt.text != (own ? "我的摊位" : "摊位市场"); k++) Do("click BoothShichang.BoothitemCreat true");
+    }
+    // rents the stall of this card on offer in the current district
+    protected void Rent(int card) { Market(); Do($"click BoothItem[{card}].Choose", "click BoothShichang.Zuling"); }
+
     // as a player does: rents the first stall on offer in this district, rides to the wholesale market, buys n
     // of each good (category, store cell) into the empty bag, rides back and lays each out at its price
     protected void StockStall(params (int category, int cell, int n, float price)[] goods)
     {
         int home = BoothManager._in.type;
-        Do("click UiManager.BothScShow true", "click BoothShichang.BoothitemCreat true", "click BoothItem[0].Choose", "click BoothShichang.Zuling");
+        Rent(0);
         Travel(6);
         foreach (var g in goods)
             Do($"click StoreManager.BtnChoose {g.category}", $"drag StoreManager {g.cell} BagManager", $"type Goumai_Panel.inputfield {g.n}", "click Goumai_Panel.Num", "click Goumai_Panel.BuySell");

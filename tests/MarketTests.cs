@@ -30,14 +30,6 @@ public class MarketTests : GameTest
     BoothItem Card(int i) => (BoothItem)host.Find($"BoothItem[{i}]");
     string Tishi => Goumai_Panel._instance.Tishitxt.text;
 
-    // opens the stall market list (the button toggles between market and own stalls)
-    void Market(bool own = false)
-    {
-        Do("click UiManager.BothScShow true");
-        for (int k = 0; k < 2 && bs.typetxt.text != (own ? "我的摊位" : "摊位市场"); k++) Do("click BoothShichang.BoothitemCreat true");
-    }
-    void Rent(int card) { Market(); Do($"click BoothItem[{card}].Choose", "click BoothShichang.Zuling"); }
-
     [Fact]
     public void Job08_TravelChargesTheFareMovesTheClockAndOpensTheWholesaleMarket()
     {
