@@ -189,8 +189,8 @@ public class CustomerTests : GameTest
     {
         NewGame();
         // in 住宅区: stall 2 rented for $40 a day, stall 1 bought and sublet for $20, a helper hired
-        Do("click UiManager.BothScShow true", "click BoothShichang.BoothitemCreat true", "click BoothItem[1].Choose", "click BoothShichang.Zuling",
-           "click BoothItem[0].Choose", "click BoothShichang.Buy", "click BoothShichang.BoothitemCreat false", "click BoothItem[1].Choose", "click BoothShichang.Zuling");
+        Rent(1);
+        Do("click BoothItem[0].Choose", "click BoothShichang.Buy", "click BoothShichang.BoothitemCreat false", "click BoothItem[1].Choose", "click BoothShichang.Zuling");
         float wage = Hire(0).money;
         for (int i = 0; i < 8; i++) Mianban.ytlist[i] = new Yltype();
         Mianban.ytlist[0] = new Yltype { money = 12.5f, num = 3 };

@@ -378,9 +378,9 @@ public class FacilityTests : GameTest
     {
         NewGame();
         Get<BagManager>().Bagnum(13, 2, "");                               // 电风扇 takes two cells
-        Do("click UiManager.BothScShow true", "click BoothShichang.BoothitemCreat true", "click BoothItem[0].Choose", "click BoothShichang.Zuling",
-           "click UiManager.Boothshow true", "click UiManager.BagShow true", "wait 1",
-           "drag BagManager 0 BoothManager", "type Goumai_Panel.inputfield 1", "click Goumai_Panel.Num", "click Goumai_Panel.BuySell");
+        Rent(0);
+        Do("click UiManager.Boothshow true", "click UiManager.BagShow true", "wait 1");
+        LayOut(0, 100);
         var cells = Get<BoothManager>().booth_cos;
         var extra = cells.GetChild(1).GetComponent<Item>();
         Assert.Equal(-13, extra.id);

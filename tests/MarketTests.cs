@@ -146,64 +146,32 @@ public class MarketTests : GameTest
         Buy(0, "15");
         Do("click StoreManager.BtnChoose 3");
         Buy(0, "3");
+        Buy(4, "1");
         Travel(0);
         Rent(0);
         Do("click BoothItem[1].Choose", "click BoothShichang.Zuling", "click UiManager.Boothshow true", "click UiManager.BagShow true", "wait 1");
-        Do("drag BagManager 0 BoothManager");
-        Assert.Equal("15", Goumai_Panel._instance.inputfield.text);
-        Amount("12");
-        Do("click Goumai_Panel.MoneyAdd 0.5", "click Goumai_Panel.BuySell");
-        Do("drag BagManager 1 BoothManager", "click Goumai_Panel.BuySell");
-        Assert.Equal(new[] { 1, 1, 13, -13, 0, 0 }, Stall.Select(c => c.itemid));
-        Assert.Equal(new[] { 10, 2, 3, 3, 0, 0 }, Stall.Select(c => c.num));
-        string shown = host.Show("BoothManager");
-        Assert.Contains("$5×10", shown);
-        Assert.Contains("$5×2", shown);
-        Assert.Equal(3, BagNum(1));
-        Assert.Equal(0, BagNum(13));
-        Do("drag BoothManager 2 BagManager");
-        Amount("1");
-        Do("click Goumai_Panel.BuySell");
-        Assert.Equal(1, BagNum(13));
-        Assert.Equal(2, Stall[3].num);
         Do("select BoothManager.boothbtn_cos/1", "click BoothManager.Booth_zhihuan");
         Assert.Equal("摊位2", bm.txt_boothName.text);
         Assert.Equal(12, Stall.Length);
-        Do("click GameManager.YijianShangjia");
-        Assert.Equal(new[] { 1, 13, -13 }, Stall.Take(3).Select(c => c.itemid));
-        Assert.Equal(new[] { 1, 1, 1 }, Stall.Take(3).Select(c => c.num));
-        Assert.Equal(2, BagNum(1));
-        Assert.Equal(0, BagNum(13));
-        Do("click BoothManager.XieHuo");
-        Assert.All(Stall, c => Assert.Equal(0, c.itemid));
-        Assert.Equal(3, BagNum(1));
-        Assert.Equal(1, BagNum(13));
+        Do("drag BagManager 0 BoothManager");
+        Assert.Equal("15", Goumai_Panel._instance.inputfield.text);
+        Amount("12");
+        Do("click Goumai_Panel.MoneyAdd 0.5", "click Goumai_Panel.BuySell", "drag BagManager 1 BoothManager");
+        Amount("2");
+        Do("click Goumai_Panel.BuySell");
+        Assert.Equal(new[] { 10, 2, 2, 2, 0 }, Stall.Take(5).Select(c => c.num));
+        string shown = host.Show("BoothManager");
+        Assert.Contains("$5×10", shown);
+        Assert.Contains("$5×2", shown);
+        // cell 0 taken back is free before the goods in 1-3: one-click lays one of each out into free cells only
+        Do("drag BoothManager 0 BagManager", "click Goumai_Panel.BuySell", "click GameManager.YijianShangjia");
+        Assert.Equal(new[] { 1, 1, 13, -13, 13, -13, 17, -17, -17, 0, 0, 0 }, Stall.Select(c => c.itemid));
+        // on the 6-cell stall, unloading leaves the hidden cells of the 12-cell one alone
         Do("select BoothManager.boothbtn_cos/0", "click BoothManager.Booth_zhihuan", "click BoothManager.XieHuo");
+        Assert.Equal((12, 0, 0), (BagNum(1), BagNum(13), BagNum(17)));
+        Do("select BoothManager.boothbtn_cos/1", "click BoothManager.Booth_zhihuan", "click BoothManager.XieHuo");
         Assert.All(Stall, c => Assert.Equal(0, c.itemid));
-        Assert.Equal(15, BagNum(1));
-        Assert.Equal(3, BagNum(13));
-    }
-
-    [Fact]
-    public void OneClickLayOutFillsOnlyFreeCellsAndUnloadSkipsHiddenCells()
-    {
-        NewGame(0);
-        Travel(6);
-        Do("click StoreManager.BtnChoose 3");
-        Buy(4, "1");
-        Buy(0, "1");
-        Do("click StoreManager.BtnChoose 1");
-        Buy(0, "2");
-        Travel(0);
-        Rent(0);
-        Rent(1);
-        Do("click UiManager.Boothshow true", "click UiManager.BagShow true", "wait 1", "select BoothManager.boothbtn_cos/1", "click BoothManager.Booth_zhihuan");
-        // 电视机 taken back frees cells 0-2 before the goods in 3-5: the second one-click writes only into free cells
-        Do("click GameManager.YijianShangjia", "drag BoothManager 0 BagManager", "click Goumai_Panel.BuySell", "click GameManager.YijianShangjia");
-        Assert.Equal(new[] { 17, -17, -17, 13, -13, 1, 1, 0, 0, 0, 0, 0 }, Stall.Select(c => c.itemid));
-        // back on the 6-cell stall, unloading leaves the hidden cells of the 12-cell one alone
-        Do("select BoothManager.boothbtn_cos/0", "click BoothManager.Booth_zhihuan", "click BoothManager.XieHuo");
-        Assert.All(bag.baglist, b => Assert.Equal(0, b.id));
+        Assert.Equal((15, 3, 1), (BagNum(1), BagNum(13), BagNum(17)));
     }
 
     [Fact]
