@@ -273,7 +273,7 @@ public class BoothManager : MonoBehaviour
         int num = 0;
         for (int i = 0; i < gm.poslist[type].pos.Count; i++)
         {
-            if (gm.poslist[type].pos[i] != null)
+            if (gm.poslist[type].pos[i] == null)
                 num += 1;
         }
         if (!gm.BoothState[type])

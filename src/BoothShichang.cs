@@ -29,7 +29,7 @@ public class BoothShichang : MonoBehaviour
         zutxt.text = "租赁";
         buytxt.text = "购买";
         // Passing the current mode flips it, so one button toggles between market and owned
-        // stalls; the owned list is filtered by district only in the first branch.
+        // stalls; the owned list shows only the current district's stalls.
         if (Type != type)
         {
             Type = type;
@@ -93,9 +93,12 @@ public class BoothShichang : MonoBehaviour
                 }
                 for (int i = 0; i < Myboothlist.Count; i++)
                 {
-                    GameObject bg = LomList._instance.BoothitemPop();
-                    bg.GetComponent<BoothItem>().Setid(Myboothlist[i].id, Myboothlist[i].state);
-                    bg.transform.SetParent(boothitemcos, false);
+                    if (Myboothlist[i].type == bm.type)
+                    {
+                        GameObject bg = LomList._instance.BoothitemPop();
+                        bg.GetComponent<BoothItem>().Setid(Myboothlist[i].id, Myboothlist[i].state);
+                        bg.transform.SetParent(boothitemcos, false);
+                    }
                 }
                 typetxt.text = "我的摊位";
                 txt.text = "摊位市场";
@@ -170,8 +173,8 @@ public class BoothShichang : MonoBehaviour
         }
         else if (bi.state == 1)
         {
-            // Finds an empty layout of the selected size; exc ends as -2 only if the last
-            // same-size layout scanned has goods, so an earlier empty match can be overwritten.
+            // Finds the first empty layout of the selected size; exc ends as -2 when every
+            // same-size layout has goods.
             int exc = -1;
             for (int i = 0; i < bm.boothlist[bm.type].bc.Count; i++)
             {
@@ -189,6 +192,7 @@ public class BoothShichang : MonoBehaviour
                     if (exc == -1)
                     {
                         exc = i;
+                        break;
                     }
                 }
             }
@@ -229,6 +233,7 @@ public class BoothShichang : MonoBehaviour
                     if (exc == -1)
                     {
                         exc = i;
+                        break;
                     }
                 }
             }
@@ -312,7 +317,8 @@ public class BoothShichang : MonoBehaviour
         {
             if (GameManager._instance.Moneychange(-bi.buymoney))
             {
-                if (a >= 8)
+                // The rented stall is already counted in a, so buying it does not raise the count.
+                if (a > 8)
                 {
                     Myboothlist[ind] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
                     Xinxi_ui._instance.TextShow("该地区的可出摊数已达到上限，该摊位自动出租");
@@ -341,6 +347,7 @@ public class BoothShichang : MonoBehaviour
                     if(exc == -1)
                     {
                         exc = i;
+                        break;
                     }
                 }
             }

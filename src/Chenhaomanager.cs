@@ -42,6 +42,12 @@ public class ChenhaoManager : MonoBehaviour
 				id=_id,
 				time=_time
 			});
+			// A removed title that is selected gives its bonus up, and title 0 is selected instead,
+			// as when a title runs out.
+			if (_id == chstate)
+			{
+				ChenhaoShow(0, false);
+			}
         }
 		// Rebuilding with _bo=false first subtracts the current title's bonus before reapplying
 		// it, so the bonus is not counted twice.

@@ -80,8 +80,9 @@ public class Citem : MonoBehaviour
 		}
 		if (index1==-1)//生产新商品
         {
-			// A new good gets an empty timer list, and the lookup that follows sets index1 to its
-			// position.
+			// A new good gets an empty timer list unless its emptied entry is still listed, and the
+			// lookup that follows sets index1 to its position.
+			if (!fm.list_citem[index].citem.Exists(c => c.id == id))
 			fm.list_citem[index].citem.Add(new LeiCitem { 
 				id=id,
 				time=new List<float>()

@@ -192,9 +192,8 @@ public class Demand : MonoBehaviour//客人item
 		}
 		else
 		{
-			// With id 0 the renderer reference is cleared, and later calls that use sp would then
-			// fail.
-			sp = null;
+			// With id 0 the picture is cleared; the renderer stays for OnEnable and later reuse.
+			sp.sprite = null;
 		}
 	}
 

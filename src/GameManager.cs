@@ -278,7 +278,8 @@ public class GameManager : MonoBehaviour
             // The first slot of an item holds its id and price. Each extra unit of volume fills
             // the next empty slot with the negated id and price 0, marking it as part of the same item.
             while (bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin].itemid != 0) begin++;
-            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, bg.baglist[i].gudong), gudong = bg.baglist[i].gudong, num = bg.baglist[i].id > 0 ? 1 : 0 };
+            string gd = bg.baglist[i].gudong;
+            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[begin] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, ref gd), gudong = gd, num = bg.baglist[i].id > 0 ? 1 : 0 };
             for (int j = 1; j <= SetVolume(bg.baglist[i].id)-1; j++)
             {
                 // num shrinks by each extra slot used, so the loop bound follows the slots still
@@ -303,7 +304,7 @@ public class GameManager : MonoBehaviour
         return iteminfo.volume;
     }
     //设定计价
-    float SetMoney(int _id,string gudong)
+    float SetMoney(int _id,ref string gudong)
     {
         iteminfo = ItemTxtinfo._instance.GetItemInfoById(_id);
         if (iteminfo == null)
@@ -339,8 +340,8 @@ public class GameManager : MonoBehaviour
                     break;
                 case 7:
                     // Types 7 draw a grade. There is a 6/8 chance of fake at -0.8; otherwise the
-                    // grade is drawn from 16 values. The tag is set only on the local copy, so the
-                    // caller's gudong does not change.
+                    // grade is drawn from 16 values. The tag goes back to the caller through gudong,
+                    // so the listed item shows the grade that its price has.
                     gr = UnityEngine.Random.Range(0, 8);
                     if (gr < 6)
                     {
@@ -721,13 +722,12 @@ public class GameManager : MonoBehaviour
         int leiji = 0;
         int id = 0;
         int itemid = 0;
-        // The draw is in [0, total). The check below includes max, so a value on a boundary
-        // matches the earlier band first; because of that order the result is still one band per
-        // value.
+        // The draw is in [0, total), and each band is half-open, so every value of a weight counts
+        // for its own band.
         id = UnityEngine.Random.Range(0, (int)gl1[gl1.Count - 1].max);
         for (int i = 0; i < gl1.Count; i++)
         {
-            if (id >= gl1[i].min && id <= gl1[i].max)
+            if (id >= gl1[i].min && id < gl1[i].max)
             {
                 lei = gl1[i].typeid;
                 break;

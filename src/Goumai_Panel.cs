@@ -39,9 +39,9 @@ public class Goumai_Panel : MonoBehaviour
     {
         this.gameObject.SetActive(true);
         citem = _citem;
-        // Mode 4 sets status to true without calling Num, so BuySell uses whatever num the
-        // previous dialog left.
+        // Mode 4 starts with no amount, so BuySell produces nothing until Num reads one.
         buy = 4;
+        num = 0;
         status = true;
     }
     public void Show(Item item,int by = 0)

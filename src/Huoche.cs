@@ -136,8 +136,8 @@ public class Huoche : MonoBehaviour
         else if(hl.list_huoche[index].state == 1)
         {
             txt_btn.text = "进货中";
-            // The time value is read as minutes: 125 gives "2h5m", and 40 gives "40m".
-            txt_time.text = ((int)hl.list_huoche[index].time / 60) > 0 ? ((int)hl.list_huoche[index].time / 60) + "h" + Mathf.Ceil(hl.list_huoche[index].time % 60) + "m": Mathf.Ceil(hl.list_huoche[index].time % 60) + "m";
+            // The time value is read as minutes, rounded up first: 125 gives "2h5m", and 40 gives "40m".
+            txt_time.text = ((int)Mathf.Ceil(hl.list_huoche[index].time) / 60) > 0 ? ((int)Mathf.Ceil(hl.list_huoche[index].time) / 60) + "h" + Mathf.Ceil(hl.list_huoche[index].time) % 60 + "m": Mathf.Ceil(hl.list_huoche[index].time) % 60 + "m";
         }
         else if (hl.list_huoche[index].state == 2)
         {

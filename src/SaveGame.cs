@@ -161,8 +161,15 @@ public class SaveGame : MonoBehaviour
                     file = File.Open(Application.persistentDataPath + "/" + txtname1 + 1 + ".txt", FileMode.Open);
                 else
                     file = File.Open(Application.dataPath + "/Resources/" + txtname1 + 1 + ".txt", FileMode.Open);
-                Save save = (Save)bf.Deserialize(file);
-                file.Close();
+                Save save;
+                try
+                {
+                    save = (Save)bf.Deserialize(file);
+                }
+                finally
+                {
+                    file.Close();
+                }
                 if (save.tiaozhanstate >= 0)
                 {
                     UiManager._instance.tiaozhanBtntxt.text = "挑战模式 :" + save.tiaozhanstate;
@@ -181,8 +188,15 @@ public class SaveGame : MonoBehaviour
                     file = File.Open(Application.persistentDataPath + "/" + txtname1 + 1 + ".txt", FileMode.Open);
                 else
                     file = File.Open(Application.dataPath + "/Resources/" + txtname1 + 1 + ".txt", FileMode.Open);
-                Save save = (Save)bf.Deserialize(file);
-                file.Close();
+                Save save;
+                try
+                {
+                    save = (Save)bf.Deserialize(file);
+                }
+                finally
+                {
+                    file.Close();
+                }
                 if (save.tiaozhanstate >= 0)
                 {
                     UiManager._instance.tiaozhanBtntxt.text = "挑战模式 :" + save.tiaozhanstate;
@@ -344,8 +358,14 @@ public class SaveGame : MonoBehaviour
             file = File.Create(Application.persistentDataPath + "/" + txtname1 + gm.difficulty + ".txt");
         else
             file = File.Create(Application.dataPath + "/Resources/" + txtname1 + gm.difficulty + ".txt");
-        bf.Serialize(file, save);
-        file.Close();
+        try
+        {
+            bf.Serialize(file, save);
+        }
+        finally
+        {
+            file.Close();
+        }
     }
 
     void LoadByBin(string name)
@@ -357,8 +377,15 @@ public class SaveGame : MonoBehaviour
             file = File.Open(Application.persistentDataPath + "/" + name, FileMode.Open);
         else
             file = File.Open(Application.dataPath + "/Resources/" + name, FileMode.Open);
-        Save save = (Save)bf.Deserialize(file);
-        file.Close();
+        Save save;
+        try
+        {
+            save = (Save)bf.Deserialize(file);
+        }
+        finally
+        {
+            file.Close();
+        }
             try
             {
                 SetGame(save);

@@ -45,6 +45,7 @@ public class SoundManager : MonoBehaviour
     public void playAudio(int i)
     {
         FCAudio.clip = FuChuAudio[i];
+        FCAudio.loop = false;
         FCAudio.Play();
     }
     public void StopplayAll()
@@ -63,7 +64,7 @@ public class SoundManager : MonoBehaviour
     public void playLoop(int i)
     {
         FCAudio.clip = FuChuAudio[i];
-        // Loop is never reset, so a later playAudio on this channel keeps looping.
+        // playAudio sets loop back to false, so a later one-time sound plays once.
         FCAudio.loop=true;
         FCAudio.Play();
     }

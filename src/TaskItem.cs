@@ -113,6 +113,10 @@ public class TaskItem : MonoBehaviour
                 {
                     _t.state = 2;
                 }
+                else
+                {
+                    _t.state = 0;
+                }
             }
             tm.tasklist[id] = _t;
             Show();

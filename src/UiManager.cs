@@ -90,8 +90,7 @@ public class UiManager : MonoBehaviour
     /// <returns></returns>
     public bool TiaozhanShow(bool bo = true)
     {
-        // A negative tiaozhanstate means no challenge is active. The difficulty-1 text below still
-        // indexes tiaozhanlist with it.
+        // A negative tiaozhanstate means no challenge is active, and then no challenge text is shown.
         if (gm.tiaozhanstate >= 0)
         {
             if (bo)
@@ -114,7 +113,7 @@ public class UiManager : MonoBehaviour
                 }
             }
         }
-        if (gm.difficulty == 1)
+        if (gm.difficulty == 1 && gm.tiaozhanstate >= 0)
         {
             tiaozhantxt.text = "挑战" + gm.tiaozhanstate +":资金达到" + gm.tiaozhanlist[gm.tiaozhanstate].money+ "金币" + "\n" +"剩余时间:" + gm.tiaozhanlist[gm.tiaozhanstate].time;
 

@@ -74,7 +74,7 @@ public class UnityAdsHelper : MonoBehaviour
 
     /// <summary>
     /// Only a Finished result gives a reward. It uses the state and target from the most recent
-    /// ShowRewardedVideo call, and ChayeShow shares this callback too.
+    /// ShowRewardedVideo call; ChayeShow shares this callback with state -1, which rewards nothing.
     /// </summary>
     public void OnUnityAdsDidFinish(ShowResult showResult)
     {
@@ -126,6 +126,7 @@ public class UnityAdsHelper : MonoBehaviour
     {
         if (Advertisement.IsReady(myChaye))
         {
+            state = -1;
             var options2 = new ShowOptions { resultCallback = OnUnityAdsDidFinish };
             Advertisement.Show(myChaye, options2);
         }

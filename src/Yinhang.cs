@@ -61,8 +61,10 @@ public class Yinhang : MonoBehaviour
         if (infd + qkmoney <= qkmoneyMax)//输入金额加负债小于最大可借款金额
         {
             qkmoney += infd;//把能借的钱加进 负债里
+            // A refused money change (paying back more than the money held) takes the debt back.
+            if (!GameManager._instance.Moneychange(infd))
+                qkmoney -= infd;
             qkmoneyTxt.text = "当前欠款: $" + qkmoney.ToString();
-            GameManager._instance.Moneychange(infd);
 
 
         }

@@ -245,8 +245,7 @@ public class YonrenScManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Filters by the rent band chosen in the dropdown. Rent above 800 and below 1000 matches no
-    /// band.
+    /// Filters by the rent band chosen in the dropdown; the last band takes every rent above 800.
     /// </summary>
     private bool DDpanding(float _moeny)
     {
@@ -265,7 +264,7 @@ public class YonrenScManager : MonoBehaviour
                 if (_moeny <= 800 && _moeny > 500) { return true; }
                 break;
             case 4:
-                if (_moeny >= 1000) { return true; }
+                if (_moeny > 800) { return true; }
                 break;
         }
         return false;

@@ -56,6 +56,8 @@ public class FacilityTests : GameTest
         Do("click Citem[0].Shouqu");
         Assert.Equal(3, InBag(7));
         Assert.Equal("0", Product(0).txt_shenchan.text);
+        Do("click Citem[0].Shenchan", "click Goumai_Panel.BuySell");        // no amount typed: nothing is queued
+        Assert.Equal(589997f, gm.money);
 
         // the tabs switch the views; the processing tab comes back to the chosen factory's goods
         Do("click FactoryManager.Show 1");
@@ -227,6 +229,8 @@ public class FacilityTests : GameTest
             var task = um.Renwulan.GetComponentsInChildren<TaskItem>(true).First(t => t.id == 2);
             task.Btn_down();
             Assert.Equal("观看广告(1/3)", task.taskbaseTxt.text);
+            Do("click UnityAdsHelper.ChayeShow");                          // the interstitial rewards nothing
+            Assert.Equal("观看广告(1/3)", task.taskbaseTxt.text);
 
             Do("set Shezhi.tl 1", "click Shezhi.BannnerShow", "wait 1");
             Assert.True(Advertisement.Banner.isLoaded);
@@ -340,6 +344,8 @@ public class FacilityTests : GameTest
         Assert.Equal(("背景", true, true), (snd.FCAudio.clip.name, snd.FCAudio.isPlaying, snd.FCAudio.loop));
         Do("click SoundManager.StopplayAll");
         Assert.False(snd.FCAudio.isPlaying);
+        Do("click SoundManager.playAudio 1");                              // a one-time sound after the loop plays once
+        Assert.False(snd.FCAudio.loop);
     }
 
     [Fact]

@@ -79,8 +79,9 @@ public class GameFlowTests : GameTest
     {
         Do("click UiManager.Difficulty_choose 0", "click UiManager.Difficulty_choose 1");
         Assert.All(um.difbtnlist.Skip(4), b => Assert.False(b.activeSelf));
-        Do("click GameManager.Star 0");
+        Do("click GameManager.Star 1");                                    // the challenge slot: no challenge, no challenge text
         Assert.Equal("未发现存档！", Xinxi_ui._instance.text.text);
+        Assert.Equal("", um.tiaozhantxt.text);
     }
 
     [Fact]

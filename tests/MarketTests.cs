@@ -138,6 +138,30 @@ public class MarketTests : GameTest
     }
 
     [Fact]
+    public void StallMarketShowsThisDistrictOnlyAndEmptiesTheFirstFreeLayout()
+    {
+        NewGame(0);
+        gm.money = 100000;
+        Travel(1);
+        Rent(0);
+        Travel(0);
+        for (int i = 0; i < 8; i++) Rent(0);                               // eight 6-cell stalls, the most a district holds
+        var bc = bm.boothlist[0].bc;
+        bc[7].Boothindex[0] = new ItemMoney { itemid = 1, num = 1, money = 1 };  // goods on the last layout only
+        Market(own: true);
+        Assert.Equal(8, bs.boothitemcos.childCount);                       // not the stall of 菜市场
+        Do("click BoothItem[0].Choose", "click BoothShichang.Buy", "click BoothItem[1].Choose", "click BoothShichang.Buy");
+        Assert.Equal(("已购买", "已购买", 8), (Card(0).stateTxt.text, Card(1).stateTxt.text, bc.Count));  // still eight: not sublet
+        Do("click BoothItem[0].Choose", "click BoothShichang.Zuling");     // sublet
+        Assert.Equal(("已出租", 7), (Card(0).stateTxt.text, bc.Count));
+        Do("click BoothItem[1].Choose", "click BoothShichang.Buy");        // sell
+        Assert.Equal((6, 7), (bc.Count, bs.boothitemcos.childCount));
+        Do("click BoothItem[1].Choose", "click BoothShichang.Zuling");     // cancel a rent
+        Assert.Equal(5, bc.Count);
+        Assert.Equal(1, bc[4].Boothindex[0].itemid);
+    }
+
+    [Fact]
     public void Job12_LayOutTakeBackUnloadAndSwitchStalls()
     {
         NewGame(0);

@@ -71,6 +71,8 @@ public class PeopleTests : GameTest
         Assert.Equal("你的资金不足，请尽快凑钱还款", Msg);
         Assert.Equal(400, yh.qkmoney);
         Assert.Equal(100, gm.money);
+        Borrow("-300");                                                    // paying back more than held: the debt stays
+        Assert.Equal((400, 100f), (yh.qkmoney, gm.money));
         gm.money = 1000;
         Do("click Yinhang.Huankuan");
         Assert.Equal(600, gm.money);
@@ -117,7 +119,7 @@ public class PeopleTests : GameTest
     {
         NewGame(0);
         Do("click UiManager.RencaiScShow true", "click YonrenScManager.Show_btn");
-        var bands = new[] { (0f, 100f), (100f, 300f), (300f, 500f), (500f, 800f), (999.99f, 1e9f) };
+        var bands = new[] { (0f, 100f), (100f, 300f), (300f, 500f), (500f, 800f), (800f, 1e9f) };
         int shown = 0;
         for (int b = 0; b < 5; b++)
         {
@@ -126,7 +128,7 @@ public class PeopleTests : GameTest
                 Assert.InRange(Row(i).money, bands[b].Item1 + 0.001f, bands[b].Item2);
             shown += ym.yrcos.childCount;
         }
-        Assert.Equal(ym.yrlist.Count(y => y.money <= 800 || y.money >= 1000), shown);
+        Assert.Equal(ym.yrlist.Count, shown);                              // every rent has a band
         Do("set YonrenScManager.dd 2", "click YonrenScManager.Show");
         // one highlight at a time
         Do("click YonrenItem[0].Choose", "click YonrenItem[1].Choose");
@@ -233,6 +235,9 @@ public class PeopleTests : GameTest
         ChooseTitle("书香小贩(2天)");
         Assert.Equal((0, 0, 30), (gm.kladd, gm.itemtypegailvlist1[0], gm.itemtypegailvlist1[4]));
         Assert.Equal("书香小贩(2天)", um.chenhaotxt.text);
+        // the chosen title taken away takes its bonus with it; 初出茅庐 is chosen instead
+        Do("click ChenhaoManager.Chenhaoadd 5 2 false");
+        Assert.Equal((10, 0, 0), (gm.kladd, gm.itemtypegailvlist1[4], ch.chstate));
     }
 
     [Fact]
@@ -258,6 +263,12 @@ public class PeopleTests : GameTest
         Assert.True(tm.tishi.activeSelf);
         Do("click TaskItem[0].Btn_down");
         Assert.Contains("日用小贩", Titles());
+        // a task of two stages goes on counting after its first claim
+        tm.tasklist[4].obmax = 11; tm.tasklist[4].abmax = 2;
+        tm.taskxiechen(1);
+        Do($"click TaskItem[{Enumerable.Range(0, 15).First(i => TaskRow(i).id == 4)}].Btn_down");
+        tm.taskxiechen(1);
+        Assert.Equal((1, 1), (tm.tasklist[4].ab, tm.tasklist[4].ob));
         // three ads give 8 stars
         int row = Enumerable.Range(0, 15).First(i => TaskRow(i).id == 2);
         for (int i = 0; i < 3; i++) Do($"click TaskItem[{row}].Btn_down");
