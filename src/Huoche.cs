@@ -137,7 +137,8 @@ public class Huoche : MonoBehaviour
         {
             txt_btn.text = "进货中";
             // The time value is read as minutes, rounded up first: 125 gives "2h5m", and 40 gives "40m".
-            txt_time.text = ((int)Mathf.Ceil(hl.list_huoche[index].time) / 60) > 0 ? ((int)Mathf.Ceil(hl.list_huoche[index].time) / 60) + "h" + Mathf.Ceil(hl.list_huoche[index].time) % 60 + "m": Mathf.Ceil(hl.list_huoche[index].time) % 60 + "m";
+            int fen = (int)Mathf.Ceil(hl.list_huoche[index].time);
+            txt_time.text = (fen / 60) > 0 ? (fen / 60) + "h" + fen % 60 + "m": fen % 60 + "m";
         }
         else if (hl.list_huoche[index].state == 2)
         {

@@ -161,15 +161,7 @@ public class SaveGame : MonoBehaviour
                     file = File.Open(Application.persistentDataPath + "/" + txtname1 + 1 + ".txt", FileMode.Open);
                 else
                     file = File.Open(Application.dataPath + "/Resources/" + txtname1 + 1 + ".txt", FileMode.Open);
-                Save save;
-                try
-                {
-                    save = (Save)bf.Deserialize(file);
-                }
-                finally
-                {
-                    file.Close();
-                }
+                Save save = Duqu(bf, file);
                 if (save.tiaozhanstate >= 0)
                 {
                     UiManager._instance.tiaozhanBtntxt.text = "挑战模式 :" + save.tiaozhanstate;
@@ -188,15 +180,7 @@ public class SaveGame : MonoBehaviour
                     file = File.Open(Application.persistentDataPath + "/" + txtname1 + 1 + ".txt", FileMode.Open);
                 else
                     file = File.Open(Application.dataPath + "/Resources/" + txtname1 + 1 + ".txt", FileMode.Open);
-                Save save;
-                try
-                {
-                    save = (Save)bf.Deserialize(file);
-                }
-                finally
-                {
-                    file.Close();
-                }
+                Save save = Duqu(bf, file);
                 if (save.tiaozhanstate >= 0)
                 {
                     UiManager._instance.tiaozhanBtntxt.text = "挑战模式 :" + save.tiaozhanstate;
@@ -368,6 +352,19 @@ public class SaveGame : MonoBehaviour
         }
     }
 
+    //读出存档，出错时也关闭文件
+    Save Duqu(BinaryFormatter bf, FileStream file)
+    {
+        try
+        {
+            return (Save)bf.Deserialize(file);
+        }
+        finally
+        {
+            file.Close();
+        }
+    }
+
     void LoadByBin(string name)
     {
         BinaryFormatter bf = new BinaryFormatter();
@@ -377,15 +374,7 @@ public class SaveGame : MonoBehaviour
             file = File.Open(Application.persistentDataPath + "/" + name, FileMode.Open);
         else
             file = File.Open(Application.dataPath + "/Resources/" + name, FileMode.Open);
-        Save save;
-        try
-        {
-            save = (Save)bf.Deserialize(file);
-        }
-        finally
-        {
-            file.Close();
-        }
+        Save save = Duqu(bf, file);
             try
             {
                 SetGame(save);
