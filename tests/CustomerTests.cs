@@ -26,7 +26,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void Job14_OpenStallBringsCustomersWhoWaitLeaveAndStopWhenClosed()
+    public void OpenStallBringsCustomersWhoWaitLeaveAndStopWhenClosed()
     {
         NewGame();
         StockStall((1, 0, 5, 2.5f), (2, 1, 5, 4f));                        // 牙刷 and 土豆
@@ -78,7 +78,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void Job15_ClickingTheBubbleSellsAndBooksMoneyExperienceLogAndTask()
+    public void ClickingTheBubbleSellsAndBooksMoneyExperienceLogAndTask()
     {
         NewGame();
         StockStall((1, 0, 5, 2.5f));                                       // 牙刷, $2 wholesale
@@ -157,7 +157,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void Job16_PassersByCrossInDepthOrderAndGoBackToThePool()
+    public void PassersByCrossInDepthOrderAndGoBackToThePool()
     {
         NewGame();
         var cos = gm.guokecos;
@@ -185,7 +185,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void Job17_StatisticsShowTodayPerStallAndTheHistoryOfADate()
+    public void StatisticsShowTodayPerStallAndTheHistoryOfADate()
     {
         NewGame();
         // in 住宅区: stall 2 rented for $40 a day, stall 1 bought and sublet for $20, a helper hired
@@ -221,7 +221,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void Job30_DealLogShowsNewestFirstAndKeepsAHundred()
+    public void DealLogShowsNewestFirstAndKeepsAHundred()
     {
         NewGame();
         var dx = DealXinxi._in;

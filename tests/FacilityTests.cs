@@ -30,7 +30,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job23_FactoryIsBuiltUpgradedAndItsGoodsCollectedIntoTheBag()
+    public void FactoryIsBuiltUpgradedAndItsGoodsCollectedIntoTheBag()
     {
         NewGame();
         gm.money = 1000000; gm.stars = 500;
@@ -102,7 +102,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job24_TruckCarriesChosenGoodsAndUnloadsThemIntoTheBagOnArrival()
+    public void TruckCarriesChosenGoodsAndUnloadsThemIntoTheBagOnArrival()
     {
         NewGame();
         OpenTrucks();
@@ -163,7 +163,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job25_SettingsSetVolumesSpeedEffectsStackCapacityAndToggles()
+    public void SettingsSetVolumesSpeedEffectsStackCapacityAndToggles()
     {
         NewGame();
         var sz = Get<Shezhi>();
@@ -210,7 +210,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job26_FinishedAdsRewardAndSkippedOnesDoNot()
+    public void FinishedAdsRewardAndSkippedOnesDoNot()
     {
         try
         {
@@ -249,7 +249,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job27_TutorialOpensThePanelsItExplainsAndMovesTheHole()
+    public void TutorialOpensThePanelsItExplainsAndMovesTheHole()
     {
         Do("set UiManager.tl 1");
         NewGame();
@@ -280,7 +280,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job28_PanelsSlideInAndHideHalfASecondAfterSlidingOut()
+    public void PanelsSlideInAndHideHalfASecondAfterSlidingOut()
     {
         NewGame();
         var store = um.Store.transform;
@@ -310,7 +310,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job29_MessageHidesAfterThreeSecondsAndSizesToItsText()
+    public void MessageHidesAfterThreeSecondsAndSizesToItsText()
     {
         NewGame();
         var xx = Xinxi_ui._instance;
@@ -325,7 +325,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job31_SoundPlaysNamedClipsLoopsAndStopsAndStaysQuiet()
+    public void SoundPlaysNamedClipsLoopsAndStopsAndStaysQuiet()
     {
         NewGame();
         var snd = SoundManager._in;
@@ -349,7 +349,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job33_CameraWidensForNarrowScreensAndTheTutorialMaskCutsAHole()
+    public void CameraWidensForNarrowScreensAndTheTutorialMaskCutsAHole()
     {
         Assert.Equal(4.8f, Get<Camera>().orthographicSize);                // wide screen: kept
         try
@@ -370,7 +370,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job34_StoreCheckIsTrueOnlyWithTheStoreAppInstalled()
+    public void StoreCheckIsTrueOnlyWithTheStoreAppInstalled()
     {
         var tt = Get<TapTap>();
         Assert.False(tt.Gengxin());
@@ -380,7 +380,7 @@ public class FacilityTests : GameTest
     }
 
     [Fact]
-    public void Job35_ExtraStallCellShowsThePictureOfItsItem()
+    public void ExtraStallCellShowsThePictureOfItsItem()
     {
         NewGame();
         Get<BagManager>().Bagnum(13, 2, "");                               // 电风扇 takes two cells

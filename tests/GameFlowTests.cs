@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-7: start screen, load, save, clock and calendar, day end, challenge and survival modes.
+// Start screen, load, save, clock and calendar, day end, challenge and survival modes.
 public class GameFlowTests : GameTest
 {
     string Slot(int i) => Path.Combine(Application.dataPath, "Resources", "cundang" + i + ".txt");
@@ -16,7 +16,7 @@ public class GameFlowTests : GameTest
     void Sleep() { Do("click Meirijiesuan.Sleep"); host.Wait(4, 0.1f); }
 
     [Fact]
-    public void Job1_NewGameStartsSurvivalAndAsksBeforeOverwritingASave()
+    public void NewGameStartsSurvivalAndAsksBeforeOverwritingASave()
     {
         NewGame(2);
         Assert.False(um.kaishijiemian.activeSelf);
@@ -45,7 +45,7 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void Job2_LoadOffersSavedSlotsAndBringsTheGameBack()
+    public void LoadOffersSavedSlotsAndBringsTheGameBack()
     {
         NewGame(0);
         Rent(0);
@@ -75,7 +75,7 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void Job2_MissingSaveIsReported()
+    public void MissingSaveIsReported()
     {
         Do("click UiManager.Difficulty_choose 0", "click UiManager.Difficulty_choose 1");
         Assert.All(um.difbtnlist.Skip(4), b => Assert.False(b.activeSelf));
@@ -85,7 +85,7 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void Job3_MoneyChangesSaveTheSlotAndSaveReturnReloads()
+    public void MoneyChangesSaveTheSlotAndSaveReturnReloads()
     {
         NewGame(0);
         Assert.False(File.Exists(Slot(0)));
@@ -109,7 +109,7 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void Job4_ClockTintsRollsTheCalendarAndCountsDownTitles()
+    public void ClockTintsRollsTheCalendarAndCountsDownTitles()
     {
         NewGame(0);
         Assert.Equal("06: 00 星期一", um.timetxt.text);
@@ -137,7 +137,7 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void Job5_DayEndSettlesRentsAndSalesAndSleepWakesAtHome()
+    public void DayEndSettlesRentsAndSalesAndSleepWakesAtHome()
     {
         NewGame(0);
         Rent(1);
@@ -173,7 +173,7 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void Job5_RentThatEmptiesTheTillBankruptsAndRestarts()
+    public void RentThatEmptiesTheTillBankruptsAndRestarts()
     {
         NewGame(0);
         Rent(1);
@@ -188,7 +188,7 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void Job6_ChallengeCountsDownAndAWinMovesToTheNext()
+    public void ChallengeCountsDownAndAWinMovesToTheNext()
     {
         NewGame(1);
         Assert.Equal("挑战0:资金达到3000金币\n剩余时间:3", um.tiaozhantxt.text);
@@ -220,7 +220,7 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void Job6_ALostChallengeIsRetriedFromTheStart()
+    public void ALostChallengeIsRetriedFromTheStart()
     {
         NewGame(1);
         for (int d = 0; d < 2; d++) { ToDayEnd(); Sleep(); }
@@ -234,7 +234,7 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void Job7_SurvivalChargesAGrowingDailyFee()
+    public void SurvivalChargesAGrowingDailyFee()
     {
         NewGame(2);
         ToDayEnd();

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Jobs 8–13: travel, buying goods, the bag, the stall market, laying goods out, customer spots.
+// Travel, buying goods, the bag, the stall market, laying goods out, customer spots.
 public class MarketTests : GameTest
 {
     BoothManager bm => Get<BoothManager>();
@@ -31,7 +31,7 @@ public class MarketTests : GameTest
     string Tishi => Goumai_Panel._instance.Tishitxt.text;
 
     [Fact]
-    public void Job08_TravelChargesTheFareMovesTheClockAndOpensTheWholesaleMarket()
+    public void TravelChargesTheFareMovesTheClockAndOpensTheWholesaleMarket()
     {
         NewGame(0);
         Do("click UiManager.MapShow", "click MapItem[6].Type");
@@ -52,7 +52,7 @@ public class MarketTests : GameTest
     }
 
     [Fact]
-    public void Job09_BuyGoodsFromTheWholesaleListIntoTheBag()
+    public void BuyGoodsFromTheWholesaleListIntoTheBag()
     {
         NewGame(0);
         Travel(6);
@@ -71,7 +71,7 @@ public class MarketTests : GameTest
     }
 
     [Fact]
-    public void Job10_BagSellsBackAtATenthExpandsAndFilters()
+    public void BagSellsBackAtATenthExpandsAndFilters()
     {
         NewGame(0);
         Travel(6);
@@ -107,7 +107,7 @@ public class MarketTests : GameTest
     }
 
     [Fact]
-    public void Job11_StallMarketRentsBuysAndSublets()
+    public void StallMarketRentsBuysAndSublets()
     {
         NewGame(0);
         Do("click UiManager.BothScShow true", "click BoothShichang.BoothitemCreat true");
@@ -162,7 +162,7 @@ public class MarketTests : GameTest
     }
 
     [Fact]
-    public void Job12_LayOutTakeBackUnloadAndSwitchStalls()
+    public void LayOutTakeBackUnloadAndSwitchStalls()
     {
         NewGame(0);
         Travel(6);
@@ -199,7 +199,7 @@ public class MarketTests : GameTest
     }
 
     [Fact]
-    public void Job13_CustomerSpotsAreBoughtAndTheLabelShowsTheNextPrice()
+    public void CustomerSpotsAreBoughtAndTheLabelShowsTheNextPrice()
     {
         NewGame(0);
         gm.money = 10000;

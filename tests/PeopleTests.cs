@@ -29,7 +29,7 @@ public class PeopleTests : GameTest
     }).ToList();
 
     [Fact]
-    public void Job18_BankLendsChargesDailyInterestAndRepays()
+    public void BankLendsChargesDailyInterestAndRepays()
     {
         NewGame(0);
         Travel(7);
@@ -83,7 +83,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void Job19_HireMoveAndFireAHelper()
+    public void HireMoveAndFireAHelper()
     {
         NewGame(0);
         Do("click UiManager.RencaiScShow true", "click YonrenScManager.Show_btn", "set YonrenScManager.dd 2", "click YonrenScManager.Show");
@@ -150,7 +150,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void Job20_UnlockCustomerTypesAndTheyComeToTheStall()
+    public void UnlockCustomerTypesAndTheyComeToTheStall()
     {
         NewGame(0);
         Assert.All(Drawn(20), id => Assert.Equal(0, id));
@@ -218,7 +218,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void Job21_ChoosingATitleMovesItsBonusOnce()
+    public void ChoosingATitleMovesItsBonusOnce()
     {
         NewGame(0);
         Assert.Equal(100, gm.kladd);
@@ -241,7 +241,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void Job22_TasksShowProgressGiveRewardsAndResetDaily()
+    public void TasksShowProgressGiveRewardsAndResetDaily()
     {
         NewGame(0);
         Do("click UiManager.RenwulanShow", "wait 1.5");
