@@ -113,12 +113,9 @@ public class BoothManager : MonoBehaviour
             }
             if(lieb.Count>0)
             {
-                BoothClass a = boothlist[type].bc[lieb[0]];
                 for (int i = 0; i < lieb.Count; i++)
                 {
-                    a = boothlist[type].bc[lieb[i]];
-                    a = new BoothClass { Boothindex = new ItemMoney[Tmplist[i]] };
-                    boothlist[type].bc[lieb[i]] = a;
+                    boothlist[type].bc[lieb[i]] = new BoothClass { Boothindex = new ItemMoney[Tmplist[i]] };
                 }
             }
         }
@@ -134,9 +131,8 @@ public class BoothManager : MonoBehaviour
         {
             if (boothlist[type].bc.Count <= Boothindex)
                 Boothindex = 0;
-            List<A> tmpitemmoney = new List<A>();
             string json = JsonUtility.ToJson(new BoothlistCopy { list = boothlist });
-            tmpitemmoney = JsonUtility.FromJson<BoothlistCopy>(json).list;
+            List<A> tmpitemmoney = JsonUtility.FromJson<BoothlistCopy>(json).list;
             //重置下架后的物品数据
             {
                 Shuaxin1(tmpitemmoney);

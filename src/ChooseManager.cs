@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shared confirmation dialog; state picks the action run on confirm and asd carries its argument,
+/// Shared confirmation dialog; state picks the action run on confirm and canshu carries its argument,
 /// which must match the cast each case uses.
 /// </summary>
 public class ChooseManager : MonoBehaviour
@@ -12,20 +12,20 @@ public class ChooseManager : MonoBehaviour
 	public Text content;
 	public int state;//确定后需要触发的事件
 
-	private object asd;//需要传递的参数(Object类型可以装属性类型)
+	private object canshu;//需要传递的参数(Object类型可以装属性类型)
 	private void Awake()
 	{
 		_instance = this;
 		this.gameObject.SetActive(false);
 	}
 
-	public void Show(string _content,int _state,object _asd=null,string _title="信息")
+	public void Show(string _content,int _state,object _canshu=null,string _title="信息")
     {
 		this.gameObject.SetActive(true);
 		title.text = _title;
 		content.text = _content;
 		state = _state;
-		asd = _asd;
+		canshu = _canshu;
 	}
 
 	public void Choose(bool cho)//确认
@@ -38,7 +38,7 @@ public class ChooseManager : MonoBehaviour
         switch (state)//可以设置不同界面UI所确认后的事件
         {
             case 0:
-				VehicleItem veitem = (VehicleItem)asd;
+				VehicleItem veitem = (VehicleItem)canshu;
 				// Moneychange with a negative amount is treated as a spend that reports success;
 				// the vehicle unlocks only when it succeeds.
 				if (GameManager._instance.Moneychange(-veitem.money))
@@ -53,7 +53,7 @@ public class ChooseManager : MonoBehaviour
                 }
 				break;
             case 1:
-				VehicleItem veitem1 = (VehicleItem)asd;
+				VehicleItem veitem1 = (VehicleItem)canshu;
 				// Uses a ticket with no balance check, so this state must only be shown when one
 				// is available.
 				GameManager._instance.chepiao--;
@@ -88,7 +88,7 @@ public class ChooseManager : MonoBehaviour
 
 				break;
 			case 3:
-				MapItem mapitem = (MapItem)asd;
+				MapItem mapitem = (MapItem)canshu;
 				// A nonzero blue-star cost means the map unlocks with stars; otherwise its coin
 				// cost is charged instead.
 				if (mapitem.mm.list_mapxx[mapitem.type].stars != 0)//地图常规需要解锁所需的蓝星数
@@ -125,7 +125,7 @@ public class ChooseManager : MonoBehaviour
 				}
 				break;
 			case 4:
-				Goumai_Panel buy = (Goumai_Panel)asd;
+				Goumai_Panel buy = (Goumai_Panel)canshu;
 				if (GameManager._instance.Starschange(-buy.boothnum))
 				{
 					// Each booth purchase raises the next star price by 10, for example 10 then 20
@@ -140,7 +140,7 @@ public class ChooseManager : MonoBehaviour
 				}
 				break;
 			case 5:
-				BoothManager bm = (BoothManager)asd;
+				BoothManager bm = (BoothManager)canshu;
 				bm.Chongzhi();
 				this.gameObject.SetActive(false);
 				Xinxi_ui._instance.TextShow("重置成功！");

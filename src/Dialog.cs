@@ -77,7 +77,7 @@ public class Dialog : MonoBehaviour
 		anim.SetBool("Move", true);
 		// Walk speed is the customer type's speed times the game-speed setting; arriving calls
 		// OnMoveEnd, which starts the countdown.
-		iTween.MoveTo(this.gameObject, iTween.Hash("position", transform.parent.TransformPoint(pos), "speed", (float)mm.rdlist[id].speed * Shezhi.gs_sd.value, "oncomplete", "OnMoveEnd", "onCompleteTarget", this.gameObject, "EaseType", "linear"));
+		iTween.MoveTo(this.gameObject, iTween.Hash("position", transform.parent.TransformPoint(pos), "speed", mm.rdlist[id].speed * Shezhi.gs_sd.value, "oncomplete", "OnMoveEnd", "onCompleteTarget", this.gameObject, "EaseType", "linear"));
 	}
 	
 	public void Guoke()
@@ -176,7 +176,7 @@ public class Dialog : MonoBehaviour
 			state = 3;
 			dialog.gameObject.SetActive(false);
 			timeimg.color = new Color(0, 1, 0, 0);
-			iTween.MoveTo(this.gameObject, iTween.Hash("position", transform.parent.TransformPoint(new Vector2(-10 * zf, -1f)), "speed", (float)mm.rdlist[id].speed * Shezhi.gs_sd.value, "oncomplete", "OnMoveEnd1", "onCompleteTarget", this.gameObject, "EaseType", "linear"));
+			iTween.MoveTo(this.gameObject, iTween.Hash("position", transform.parent.TransformPoint(new Vector2(-10 * zf, -1f)), "speed", mm.rdlist[id].speed * Shezhi.gs_sd.value, "oncomplete", "OnMoveEnd1", "onCompleteTarget", this.gameObject, "EaseType", "linear"));
 		}	
 	}
 

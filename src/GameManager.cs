@@ -255,14 +255,14 @@ public class GameManager : MonoBehaviour
             }
         }
         //看看背包多少个
-        int itemnum = 0;//背包最大物品种类
+        int tiji = 0;//已取物品的总体积
         int itemnum1 = 0;//可放下的最大物品种类
         for (int i = 0; i < bg.baglist.Count; i++)
         {
-            itemnum += SetVolume(bg.baglist[i].id);
+            tiji += SetVolume(bg.baglist[i].id);
             // Bag items are taken in order until their total volume would exceed the free slots.
             // itemnum1 is how many whole items fit.
-            if (itemnum>num)
+            if (tiji>num)
             {
                 break;
             }
@@ -518,7 +518,7 @@ public class GameManager : MonoBehaviour
             go.GetComponent<Dialog>().Guoke();
             // Passers-by with a higher local y get a lower sibling index, so they are drawn first
             // and lower ones overlap them.
-            go.transform.SetSiblingIndex(ListRandom(go.transform));
+            go.transform.SetSiblingIndex(CengjiPaixu(go.transform));
         }
     }
 
@@ -621,7 +621,7 @@ public class GameManager : MonoBehaviour
                     if (gk.dmlist.Count == 0)
                     {
                         //需求
-                        GameObject _go0 = LomList._instance.DemandPop() as GameObject;
+                        GameObject _go0 = LomList._instance.DemandPop();
                         _go0.transform.SetParent(gk.dialog.transform, false);
 
                         _go0.GetComponent<Demand>().Initialize(tuij_id, 1.0f, _bt, gk.id);
@@ -644,7 +644,7 @@ public class GameManager : MonoBehaviour
     }
 
     //路过单位层级排序
-    int ListRandom(Transform tf)
+    int CengjiPaixu(Transform tf)
     {
         List<Transform> rList = new List<Transform>();
         for (int i = 0; i < guokecos.childCount; i++)
@@ -724,7 +724,7 @@ public class GameManager : MonoBehaviour
         int itemid = 0;
         // The draw is in [0, total), and each band is half-open, so every value of a weight counts
         // for its own band.
-        id = UnityEngine.Random.Range(0, (int)gl1[gl1.Count - 1].max);
+        id = UnityEngine.Random.Range(0, gl1[gl1.Count - 1].max);
         for (int i = 0; i < gl1.Count; i++)
         {
             if (id >= gl1[i].min && id < gl1[i].max)
@@ -750,7 +750,7 @@ public class GameManager : MonoBehaviour
         {
             return -1;
         }
-        id = UnityEngine.Random.Range(0, (int)gl2[gl2.Count - 1].max);
+        id = UnityEngine.Random.Range(0, gl2[gl2.Count - 1].max);
         for (int i = 0; i < gl2.Count; i++)
         {
             // The second draw uses half-open bands. With item weights 30 and 10, values 0–29 give

@@ -14,7 +14,7 @@ public class Huolala : MonoBehaviour
     public GameObject obj_stop, Hitem;
     private void Start()
     {
-        StartCoroutine("CitemUpdate");
+        StartCoroutine("HuocheUpdate");
     }
     public void WupinShow()
     {
@@ -77,7 +77,7 @@ public class Huolala : MonoBehaviour
             }
         }
     }
-    IEnumerator CitemUpdate()
+    IEnumerator HuocheUpdate()
     {
         while (true)
         {

@@ -247,24 +247,24 @@ public class YonrenScManager : MonoBehaviour
     /// <summary>
     /// Filters by the rent band chosen in the dropdown; the last band takes every rent above 800.
     /// </summary>
-    private bool DDpanding(float _moeny)
+    private bool DDpanding(float _money)
     {
         switch (dd.value)
         {
             case 0:
-                if (_moeny <= 100) { return true; }
+                if (_money <= 100) { return true; }
                 break;
             case 1:
-                    if (_moeny <= 300&&_moeny>100){ return true; }
+                    if (_money <= 300&&_money>100){ return true; }
                 break;
             case 2:
-                if (_moeny <= 500 && _moeny > 300) { return true; }
+                if (_money <= 500 && _money > 300) { return true; }
                 break;
             case 3:
-                if (_moeny <= 800 && _moeny > 500) { return true; }
+                if (_money <= 800 && _money > 500) { return true; }
                 break;
             case 4:
-                if (_moeny > 800) { return true; }
+                if (_money > 800) { return true; }
                 break;
         }
         return false;
